@@ -1,0 +1,11 @@
+using MessagingHelper;
+
+namespace EmptyTypes
+{
+    /// <summary>
+    /// Has no members.
+    /// </summary>
+    class EmptyHolder
+    {
+    }
+}
