@@ -58,7 +58,7 @@ namespace ZenroTra.View
                 case Keys.A:
                 case Keys.C:
                 case Keys.V:
-                    if ((System.Windows.Input.Keyboard.Modifiers & System.Windows.Input.ModifierKeys.Control) == System.Windows.Input.ModifierKeys.Control)
+                    if ((Control.ModifierKeys & Keys.Control) == Keys.Control)
                     {
                         e.SuppressKeyPress = false;
                         return;
@@ -126,7 +126,7 @@ namespace ZenroTra.View
                             {
                                 CustomerSettings.ActivationCode = _key;
                                 CustomerSettings.DomainName = _domainName;
-                                Dispatcher.CurrentDispatcher.BeginInvoke(DispatcherPriority.Normal, new System.Action(delegate
+                                BeginInvoke(new System.Action(delegate
                                 {
                                     DialogResult dr = SysUtil.ShowAlert(MessageClass.strAppName, "License Activated.", Choice.Yes, IconType.Info);
                                     IsOnlineActivated = true;
@@ -135,7 +135,7 @@ namespace ZenroTra.View
                             }
                             else
                             {
-                                Dispatcher.CurrentDispatcher.BeginInvoke(DispatcherPriority.Normal, new System.Action(delegate
+                                BeginInvoke(new System.Action(delegate
                                 {
                                     DialogResult dr = SysUtil.ShowAlert(MessageClass.strAppName, "Invalid Activation Code", Choice.Yes, IconType.Info);
                                 }
@@ -276,7 +276,7 @@ namespace ZenroTra.View
                 }
                 else
                 {
-                    Dispatcher.CurrentDispatcher.BeginInvoke(DispatcherPriority.Normal, new System.Action(delegate
+                    BeginInvoke(new System.Action(delegate
                     {
                         DialogResult dr = SysUtil.ShowAlert(MessageClass.strAppName, "Invalid Activation Code", Choice.Yes, IconType.Info);
                     }));

@@ -11,7 +11,6 @@ namespace PSTWriter
     {
         #region Variables
         public static ExceptionLogger m_objLogFile = new ExceptionLogger("ASPOSEWriter");
-        internal static bool m_isMultipartExport = false;
 
         #endregion
 

@@ -14,6 +14,7 @@ using System.IO;
 using System.Linq;
 using System.Text;
 using TimeZoneConverter;
+using UserData = TORTEZA.MailExaminerCommon.UserData;
 using UDT = TORTEZA.SysMessagingItems;
 namespace PSTWriter
 {
@@ -604,13 +605,13 @@ namespace PSTWriter
                 // name ends in "_" followed by ".pst".
                 switch (pObject_params.objGenericMsgItem.m_objIPMClassType)
                 {
-                    case IPMClassType.APPOINTMENT:
+                    case IPMClassType.IPM_APPOINTMENT:
                         TORTEZA.SysMessagingItems.AppointmentItem appointmentItem = (TORTEZA.SysMessagingItems.AppointmentItem)pObject_params.objGenericMsgItem;
                         string_AccountName = appointmentItem.Appointment_ID.m_objFolderID.m_objMailboxId.m_strReaderID ;
                         break;
-                    case IPMClassType.MAIL:
+                    case IPMClassType.IPM_NOTE:
                         Mail mailItem = (Mail)pObject_params.objGenericMsgItem;
-                        string_AccountName = mailItem.m_objMail_ID.m_objFolderID.m_objMailboxId.m_strReaderID ;
+                        string_AccountName = mailItem.m_objMailID.m_objFolderID.m_objMailboxId.m_strReaderID ;
                         break;
                 }
                 // The file name is the original PST's folder plus case title, job title, source

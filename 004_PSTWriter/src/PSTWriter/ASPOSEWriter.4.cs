@@ -136,7 +136,7 @@ namespace PSTWriter
                         // skipped rather than stored.
                         if ((p_sysEmail.CreationTime != DateTime.MinValue) && (p_sysEmail.CreationTime != DateTime.MaxValue))
                         {
-                            MapiProperty mapiProperty1 = new MapiProperty(MapiPropertyTag.PR_CREATION_TIME, this.convertDateTime(p_sysEmail.CreationTime));
+                            MapiProperty mapiProperty1 = new MapiProperty(MapiPropertyTag.PR_CREATION_TIME, convertDateTime(p_sysEmail.CreationTime));
                             p_Messageobj.SetProperty(mapiProperty1);
                             mapiProperty1 = null;
                         }
@@ -436,14 +436,14 @@ namespace PSTWriter
 
                         if ((p_sysEmail.ReceivedDateTime != DateTime.MinValue) && (p_sysEmail.ReceivedDateTime != DateTime.MaxValue))
                         {
-                            MapiProperty mapiProperty1 = new MapiProperty(MapiPropertyTag.PR_MESSAGE_DELIVERY_TIME, this.convertDateTime(p_sysEmail.ReceivedDateTime));
+                            MapiProperty mapiProperty1 = new MapiProperty(MapiPropertyTag.PR_MESSAGE_DELIVERY_TIME, convertDateTime(p_sysEmail.ReceivedDateTime));
                             p_Messageobj.SetProperty(mapiProperty1);
                             mapiProperty1 = null;
                         }
 
                         if ((p_sysEmail.SentOn != DateTime.MinValue) && (p_sysEmail.SentOn != DateTime.MaxValue))
                         {
-                            MapiProperty mapiProperty1 = new MapiProperty(MapiPropertyTag.PR_CLIENT_SUBMIT_TIME, this.convertDateTime(p_sysEmail.SentOn));
+                            MapiProperty mapiProperty1 = new MapiProperty(MapiPropertyTag.PR_CLIENT_SUBMIT_TIME, convertDateTime(p_sysEmail.SentOn));
                             p_Messageobj.SetProperty(mapiProperty1);
                             mapiProperty1 = null;
                         }
@@ -457,7 +457,7 @@ namespace PSTWriter
 
                         if ((p_sysEmail.ReplyTime != DateTime.MinValue) && (p_sysEmail.ReplyTime != DateTime.MaxValue))
                         {
-                            MapiProperty mapiProperty1 = new MapiProperty(MapiPropertyTag.PR_REPLY_TIME, this.convertDateTime(p_sysEmail.ReplyTime));
+                            MapiProperty mapiProperty1 = new MapiProperty(MapiPropertyTag.PR_REPLY_TIME, convertDateTime(p_sysEmail.ReplyTime));
                             p_Messageobj.SetProperty(mapiProperty1);
                             mapiProperty1 = null;
                         }
@@ -504,21 +504,21 @@ namespace PSTWriter
 
                             if (attachCreationDate != DateTime.MinValue && attachCreationDate != DateTime.MaxValue)
                             {
-                                byte[] strCreationDate = this.convertDateTime(attachCreationDate);
+                                byte[] strCreationDate = convertDateTime(attachCreationDate);
                                 MapiProperty mapiProperty1 = new MapiProperty(MapiPropertyTag.PR_CREATION_TIME, strCreationDate);
                                 mapiAttachment.SetProperty(mapiProperty1);
                             }
 
                             if (attachmodificationDate != DateTime.MinValue && attachmodificationDate != DateTime.MaxValue)
                             {
-                                byte[] strModificationDate = this.convertDateTime(attachmodificationDate);
+                                byte[] strModificationDate = convertDateTime(attachmodificationDate);
                                 MapiProperty mapiProperty1 = new MapiProperty(MapiPropertyTag.PR_LAST_MODIFICATION_TIME, strModificationDate);
                                 mapiAttachment.SetProperty(mapiProperty1);
                             }
 
                             if (attachOpenDate != DateTime.MinValue && attachOpenDate != DateTime.MaxValue)
                             {
-                                byte[] strOpenDate = this.convertDateTime(attachOpenDate);
+                                byte[] strOpenDate = convertDateTime(attachOpenDate);
                                 MapiProperty mapiProperty1 = new MapiProperty(MapiPropertyTag.PR_LAST_ACCESS_TIME, strOpenDate);
                                 mapiAttachment.SetProperty(mapiProperty1);
                             }
@@ -529,7 +529,7 @@ namespace PSTWriter
                         // properties.
                         if (p_sysEmail.LastModificationTime != DateTime.MinValue && p_sysEmail.LastModificationTime != DateTime.MaxValue)
                         {
-                            MapiProperty mapiProperty1 = new MapiProperty(MapiPropertyTag.PR_LAST_MODIFICATION_TIME, this.convertDateTime(p_sysEmail.LastModificationTime));
+                            MapiProperty mapiProperty1 = new MapiProperty(MapiPropertyTag.PR_LAST_MODIFICATION_TIME, convertDateTime(p_sysEmail.LastModificationTime));
                             p_Messageobj.SetProperty(mapiProperty1);
                             mapiProperty1 = null;
                         }

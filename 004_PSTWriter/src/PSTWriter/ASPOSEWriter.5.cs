@@ -23,17 +23,13 @@ namespace PSTWriter
     /// stores notes and appointments, and reports each item through the export success or failure
     /// events.
     /// </summary>
-    internal class ASPOSEWriter : PSTWriter
+    internal partial class ASPOSEWriter : PSTWriter
     {
         #region variable
 
-        private const string CLASS_NAME = "ASPOSEWriter";
        
 
-        public string m_pstFileName;
-        public string m_pstCurrentFolderType;
         
-        public static Logger.ExceptionLogger m_objLogFile;
         /// <summary>
         /// Static, so the flag is shared by every writer instance. When it is true, an appointment
         /// save first goes through MultiExportProcess before the PST steps.

@@ -742,7 +742,7 @@ namespace PSTWriter
             // produce a name with an empty ID suffix.
             switch (p_item.m_objIPMClassType)
             {
-                case IPMClassType.Appointment:
+                case IPMClassType.IPM_APPOINTMENT:
                     AppointmentItem appointmentItem = (AppointmentItem)p_item;
                     itemSourceFilePath = appointmentItem.SourceFilePath;
                     itemEntryId = appointmentItem.Appointment_ID.m_objFolderID.m_objMailboxId.m_strReaderID;
@@ -751,22 +751,22 @@ namespace PSTWriter
                 case IPMClassType.AccountTasks:
                     break;
 
-                case IPMClassType.Task:
+                case IPMClassType.IPM_TASK:
                     break;
 
                 case IPMClassType.Notification:
                     break;
 
-                case IPMClassType.Contact:
+                case IPMClassType.IPM_CONTACT:
                     break;
 
                 case IPMClassType.OutlookInfoAlert:
                     break;
 
-                case IPMClassType.Mail:
+                case IPMClassType.IPM_NOTE:
                     Mail item = (Mail)p_item;
                     itemSourceFilePath = item.SourceFilePath;
-                    itemEntryId = item.m_objMail_ID.m_objFolderID.m_objMailboxId.m_strReaderID;
+                    itemEntryId = item.m_objMailID.m_objFolderID.m_objMailboxId.m_strReaderID;
                     break;
 
                 case IPMClassType.MailNote:

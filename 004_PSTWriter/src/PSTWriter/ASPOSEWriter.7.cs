@@ -239,16 +239,16 @@ namespace PSTWriter
                 // helpers catch their own exceptions, so this log sees only failures outside them.
                 switch (p_AppointmentObj.RecurrenceObject.RecurrencePattern)
                 {
-                    case RecType.DailyRecurrence:
+                    case RecType.daily:
                         ASPOSEWriter.AssignDailyRec(p_AppointmentObj, ref p_objAppointment);
                         break;
-                    case RecType.WeeklyRecurrence:
+                    case RecType.weekly:
                         ASPOSEWriter.AssignWeeklyRec(p_AppointmentObj, ref p_objAppointment);
                         break;
-                    case RecType.MonthlyRecurrence:
+                    case RecType.monthly:
                         ASPOSEWriter.AssignMonthlyRec(p_AppointmentObj, ref p_objAppointment);
                         break;
-                    case RecType.YearlyRecurrence:
+                    case RecType.yearly:
                         ASPOSEWriter.AssignYearlyRec(p_AppointmentObj, ref p_objAppointment);
                         break;
                     default:
@@ -283,16 +283,16 @@ namespace PSTWriter
                 // default.
                 switch (p_Yearly.WeekEnum)
                 {
-                    case Weeks.FIRST_WEEK:
+                    case Weeks.first:
                         objYearlyRecurPattern.StartPosition = Aspose.Email.Calendar.Recurrences.DayPosition.First;
                         break;
-                    case Weeks.SECOND_WEEK:
+                    case Weeks.second:
                         objYearlyRecurPattern.StartPosition = Aspose.Email.Calendar.Recurrences.DayPosition.Second;
                         break;
-                    case Weeks.THIRD_WEEK:
+                    case Weeks.third:
                         objYearlyRecurPattern.StartPosition = Aspose.Email.Calendar.Recurrences.DayPosition.Third;
                         break;
-                    case Weeks.FOURTH_WEEK:
+                    case Weeks.fourth:
                         objYearlyRecurPattern.StartPosition = Aspose.Email.Calendar.Recurrences.DayPosition.Fourth;
                         break;
                     case Weeks.FIFTH_WEEK:

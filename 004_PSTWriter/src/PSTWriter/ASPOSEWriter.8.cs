@@ -11,14 +11,8 @@ using TORTEZA.Writer;
 
 namespace PSTWriter
 {
-	internal class ASPOSEWriter: PSTWriter
+	internal partial class ASPOSEWriter: PSTWriter
 	{
-		private const string CLASS_NAME = "ASPOSEWriter";
-		/// <summary>
-		/// This logger is shared by every instance. It is called without a null check, so it must
-		/// be assigned before any contact is saved.
-		/// </summary>
-		public static Logger.ExceptionLogger m_objLogFile;
 
 
 		/// <summary>

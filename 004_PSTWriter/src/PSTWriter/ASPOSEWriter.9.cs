@@ -221,7 +221,7 @@ namespace PSTWriter
                         // flag then overrides it, so a completed item is always marked Complete
                         // whatever status came before.
                         if ((int)p_objTaskItem.Status > 0)
-                            objMapiTask.Status = p_objTaskItem.Status;
+                            objMapiTask.Status = (MapiTaskStatus)p_objTaskItem.Status;
                         // Complete is checked after Status on purpose, so that it wins when both
                         // are present.
                         if (p_objTaskItem.Complete)
@@ -600,15 +600,15 @@ namespace PSTWriter
 
                 switch (p_FolderType)
                 {
-                    case FolderType.Calender:
+                    case FolderType.calendar:
                         l_szFolderClass = "IPF.Note";
                         break;
 
-                    case FolderType.Contact:
+                    case FolderType.contacts:
                         l_szFolderClass = "IPF.Contact";
                         break;
 
-                    case FolderType.ContectList:
+                    case FolderType.distlist:
                         l_szFolderClass = "IPF.Contact";
                         break;
 
@@ -616,7 +616,7 @@ namespace PSTWriter
                         l_szFolderClass = "IPF.Mail";
                         break;
 
-                    case FolderType.Inbox:
+                    case FolderType.inbox:
                         l_szFolderClass = "";
                         break;
 
@@ -624,7 +624,7 @@ namespace PSTWriter
                         l_szFolderClass = "IPF.StickyNote";
                         break;
 
-                    case FolderType.Task:
+                    case FolderType.tasks:
                         l_szFolderClass = "IPF.Task";
                         break;
 

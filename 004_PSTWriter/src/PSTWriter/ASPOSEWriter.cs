@@ -22,7 +22,7 @@ using System.Threading.Tasks;
 
 namespace PSTWriter
 {
-    internal partial class ASPOSEWriter : TORTEZA.Writer.PSTWriter
+    internal partial class ASPOSEWriter : PSTWriter
     {
         #region private members
 
@@ -124,7 +124,7 @@ namespace PSTWriter
                     return false;
                 }
 
-                if (p_PSTFileMode == Mode.Create)
+                if (p_PSTFileMode == Mode.CREATE)
                 {
                     // The name probe starts at the requested path. Inside the loop the base is
                     // always taken from p_filePath, never from the last probe, so each pass only
@@ -739,7 +739,7 @@ namespace PSTWriter
 
                 // The current file name is the starting point for the probe. CreatePST then adds
                 // "_n" until it finds a name that is not taken.
-                bool result = CreatePST(ref newFileName, Mode.Create, out pObject_PersonalStorge);
+                bool result = CreatePST(ref newFileName, Mode.CREATE, out pObject_PersonalStorge);
 
                 if (!result)
                 {
@@ -772,7 +772,7 @@ namespace PSTWriter
                 switch (addparams._object_messageitem.m_objIPMClassType)
                 {
 
-                    case IPMClassType.IPM_CLASS_NOTE:
+                    case IPMClassType.IPM_NOTE:
                         messageitem = (TORTEZA.SysMessagingItems.Mail)addparams._object_messageitem;
                         string emlPath = messageitem.m_strEMLFilePath;
                         string strsafeSaveTraceText = null;
@@ -818,7 +818,7 @@ namespace PSTWriter
                         // file.
                         itemInfo.SavedFilePath = addparams._object_data.string_filename;
                         break;
-                    case IPMClassType.IPM_CLASS_APPOINTMENT:
+                    case IPMClassType.IPM_APPOINTMENT:
                         TORTEZA.SysMessagingItems.AppointmentItem appointmentItem = (TORTEZA.SysMessagingItems.AppointmentItem)addparams._object_messageitem;
 
                         if (addparams._object_folder != null)
@@ -840,7 +840,7 @@ namespace PSTWriter
                         appointmentItem = null;
 
                         break;
-                    case IPMClassType.IPM_CLASS_CONTACT:
+                    case IPMClassType.IPM_CONTACT:
                         TORTEZA.SysMessagingItems.ContactItem objContactItem = (TORTEZA.SysMessagingItems.ContactItem)addparams._object_messageitem;
 
 
@@ -849,7 +849,7 @@ namespace PSTWriter
                             itemInfo.FolderPath = folderPath = addparams._object_folder.m_folderPath;
                         }
                         else
-                            itemInfo.FolderPath = folderPath = objContactItem.FoldePath;
+                            itemInfo.FolderPath = folderPath = objContactItem.FolderPath;
 
                         itemInfo.ReaderID = objContactItem.Contact_ID.m_objFolderID.m_objMailboxId.m_strReaderID;
                         itemInfo.Subject = objContactItem.FullName;
@@ -879,7 +879,7 @@ namespace PSTWriter
                         itemInfo.SavedFilePath = addparams._object_data.string_filename;
                         objDistLstItem = null;
                         break;
-                    case IPMClassType.IPM_CLASS_TASK:
+                    case IPMClassType.IPM_TASK:
                         TORTEZA.SysMessagingItems.TaskItem objTaskItem = (TORTEZA.SysMessagingItems.TaskItem)addparams._object_messageitem;
 
                         if (addparams._object_folder != null)
@@ -897,7 +897,7 @@ namespace PSTWriter
                         itemInfo.SavedFilePath = addparams._object_data.string_filename;
                         objTaskItem = null;
                         break;
-                    case IPMClassType.IPM_CLASS_JOURNAL:
+                    case IPMClassType.IPM_JOURNAL:
                         TORTEZA.SysMessagingItems.JournalItem objJournalItem = (TORTEZA.SysMessagingItems.JournalItem)addparams._object_messageitem;
 
                         if (addparams._object_folder != null)
