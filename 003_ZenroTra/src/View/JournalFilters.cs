@@ -1,0 +1,31 @@
+using System;
+using System.Windows.Forms;
+
+namespace ZenroTra.View
+{
+    /// <summary>
+    /// Journal date filter. ExportToPSTPresenter seeds the check box and the dates before
+    /// ShowDialog and reads them back when ISFilterApplied is true.
+    /// </summary>
+    public partial class JournalFilters : Form
+    {
+        internal bool ISFilterApplied = false;
+
+        public JournalFilters()
+        {
+            InitializeComponent();
+        }
+
+        private void btnOK_Click(object sender, EventArgs e)
+        {
+            ISFilterApplied = true;
+            this.Close();
+        }
+
+        private void btnCancel_Click(object sender, EventArgs e)
+        {
+            ISFilterApplied = false;
+            this.Close();
+        }
+    }
+}

@@ -1,0 +1,41 @@
+using System;
+using System.Windows.Forms;
+
+namespace ZenroTra.View
+{
+    /// <summary>
+    /// Mail date filter. ExportToPSTPresenter seeds the check box and the dates before
+    /// ShowDialog and reads them back when ISFilterApplied is true.
+    /// </summary>
+    public partial class MailFilters : Form
+    {
+        internal bool ISFilterApplied = false;
+
+        internal DateTime EmailFrom
+        {
+            get { return dtEmailFrom.Value; }
+        }
+
+        internal DateTime EmailTo
+        {
+            get { return dtEmailTo.Value; }
+        }
+
+        public MailFilters()
+        {
+            InitializeComponent();
+        }
+
+        private void btnOK_Click(object sender, EventArgs e)
+        {
+            ISFilterApplied = true;
+            this.Close();
+        }
+
+        private void btnCancel_Click(object sender, EventArgs e)
+        {
+            ISFilterApplied = false;
+            this.Close();
+        }
+    }
+}
