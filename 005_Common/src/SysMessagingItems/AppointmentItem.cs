@@ -48,7 +48,8 @@ namespace TORTEZA.SysMessagingItems
         public bool ReminderSet;
         public bool ReminderPlaySound;
 
-        public RecurrenceInfo RecurrenceObject = new RecurrenceInfo();
+        /// <summary>Null for a single appointment: the writer writes a recurrence whenever it is set.</summary>
+        public RecurrenceInfo RecurrenceObject;
 
         public AppointmentItem()
         {

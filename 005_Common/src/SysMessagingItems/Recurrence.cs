@@ -35,7 +35,7 @@ namespace TORTEZA.SysMessagingItems
 
     public class Weekly : RecurrenceRange
     {
-        /// <summary>Week day names, separated by ';' (or ',').</summary>
+        /// <summary>Week day numbers 0 (Sunday) to 6 (Saturday), separated by ';', e.g. "1;3;5".</summary>
         public string WeekDays;
     }
 
@@ -43,7 +43,7 @@ namespace TORTEZA.SysMessagingItems
     {
         public RecSubType RecSubType;
         public int DayOfMonth;
-        /// <summary>"first", "second", ... "last" followed by the week day, for RecSubType.ryearth.</summary>
+        /// <summary>"position.day" entries separated by ';' (position 1-4, 5 last; day 0-6 from Sunday), e.g. "2.4", for RecSubType.ryearth.</summary>
         public string Week_Day;
         public int Week;
         public int WeekDaysInNumber;
