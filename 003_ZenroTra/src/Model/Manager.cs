@@ -420,7 +420,7 @@ namespace ZenroTra.Model
             GenericMessageItem objItem = (GenericMessageItem)p_obj;
             String strType = "";
             Folder objGenericFolder = null;
-            CreateParams objCreateParam = new CreateParams();
+            TORTEZA.Writer.CreateParams objCreateParam = new TORTEZA.Writer.CreateParams();
             try
             {
                 #region ExportActions

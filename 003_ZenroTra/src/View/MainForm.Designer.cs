@@ -18,6 +18,7 @@ namespace MailMigrationWizard
         private void InitializeComponent()
         {
             this.lblLicenseType = new System.Windows.Forms.Label();
+            this.exportToPST = new ZenroTra.View.ExportToPST();
             this.SuspendLayout();
             // 
             // lblLicenseType
@@ -32,12 +33,21 @@ namespace MailMigrationWizard
             this.lblLicenseType.TabIndex = 0;
             this.lblLicenseType.TextAlign = System.Drawing.ContentAlignment.MiddleLeft;
             // 
+            // exportToPST
+            // 
+            this.exportToPST.Dock = System.Windows.Forms.DockStyle.Fill;
+            this.exportToPST.Location = new System.Drawing.Point(0, 28);
+            this.exportToPST.Name = "exportToPST";
+            this.exportToPST.Size = new System.Drawing.Size(784, 533);
+            this.exportToPST.TabIndex = 1;
+            // 
             // MainForm
             // 
             this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
             this.BackColor = System.Drawing.SystemColors.GradientActiveCaption;
             this.ClientSize = new System.Drawing.Size(784, 561);
+            this.Controls.Add(this.exportToPST);
             this.Controls.Add(this.lblLicenseType);
             this.Name = "MainForm";
             this.StartPosition = System.Windows.Forms.FormStartPosition.CenterScreen;
@@ -48,5 +58,6 @@ namespace MailMigrationWizard
         #endregion
 
         internal System.Windows.Forms.Label lblLicenseType;
+        internal ZenroTra.View.ExportToPST exportToPST;
     }
 }

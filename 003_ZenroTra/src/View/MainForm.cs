@@ -15,6 +15,7 @@ namespace MailMigrationWizard
             lblLicenseType.Text = p_IsDemoVersion
                 ? "Demo version: the program runs with limited functionality until a licence is activated."
                 : "Licensed version.";
+            exportToPST.IsDemoVersion = p_IsDemoVersion;
         }
     }
 }
