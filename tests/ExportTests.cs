@@ -15,7 +15,7 @@ namespace Tests
     /// data/NSF (Inbox: a mail and an appointment; Projects/Q3: a contact, a group, a task, a journal entry).
     /// </summary>
     [Collection("PSTWriter")]
-    public class ExportTests : IDisposable
+    public partial class ExportTests : IDisposable
     {
         private static readonly string Sample = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "data", "NSF");
         private readonly string m_dir = Path.Combine(Path.GetTempPath(), "export-" + Guid.NewGuid().ToString("N"));

@@ -2,6 +2,7 @@
 // named *.nsf that stands in for a Notes database: its folders are Notes folders; a *.eml file is a
 // mail, a *.ics file a calendar entry, any other file a Notes document of "Item: value" lines whose
 // Form item picks the item kind and whose other items fill the item's members of the same names.
+// It applies what FilterOption asks; the Notes-only rendering switches have nothing to act on here.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -10,6 +11,7 @@ using System.IO.Compression;
 using System.Linq;
 using System.Reflection;
 using System.Threading;
+using CheckLDAP;
 using MimeKit;
 using TORTEZA.MailExaminerCommon;
 using TORTEZA.SysMessagingItems;
@@ -26,6 +28,8 @@ namespace TORTEZA.NSFReader
         private readonly ManualResetEvent m_objRunEvent = new ManualResetEvent(true);
         private string m_strLastError = "";
         private int m_iLastErrorCode = 0;
+        // converts the Notes addresses of what is handed on; null when neither SMTP nor the CSV map is chosen
+        private SetSMTPFormat m_objSMTPFormat;
 
         public override bool Initialize(CreateParam p_objCreateParam)
         {
@@ -45,24 +49,35 @@ namespace TORTEZA.NSFReader
                 SetLastError(ex.Message, m_objCreateParam.m_IsDominoMailbox ? ErrorCodes.NetworkNotAvailable : 0);
                 return false;
             }
-            CheckItemType objItemTypes = p_objScanParams.m_objGetParams?.ObjectFilter?.ObjChkItemType;
+            FilterOption objFilter = p_objScanParams.m_objGetParams?.ObjectFilter;
+            CheckItemType objItemTypes = objFilter?.ObjChkItemType;
+            // pattern mode only with SMTP chosen (the presenter leaves "" when it is off); else the CSV map
+            m_objSMTPFormat = objFilter == null ? null
+                : objFilter.bIsSetSMTP ? new SetSMTPFormat(objFilter.SMTPFormat, objFilter.DomainName, true)
+                : objFilter.bIsAddCSV && objFilter.CSVDictionary != null ? new SetSMTPFormat(objFilter.CSVDictionary, true) : null;
+            HashSet<string> contacts = new HashSet<string>();
             string strDatabase = Path.GetFileName(m_objCreateParam.m_strSourcePath);
             // documents outside any folder (at the archive's root) are in no folder and are not read
             var folders = m_objArchive.Entries.Where(e => e.Name != "" && e.FullName.Contains("/"))
                 .GroupBy(e => e.FullName.Substring(0, e.FullName.LastIndexOf('/')))
+                .Where(g => IsIncluded(objFilter, g.Key))
                 .OrderBy(g => g.Key, StringComparer.Ordinal).ToList();
             int iTotal = folders.Sum(g => g.Count()), iDone = 0, iPercentage = -1;
 
             foreach (var folderEntries in folders)
             {
+                // a mapped folder name is exported under its new name; the folder ID stays the source's
+                string strMapped = string.Join("/", folderEntries.Key.Split('/').Select(n => objFilter != null && objFilter.bIsFolderMapping && objFilter.objMapFoldDictionary != null && objFilter.objMapFoldDictionary.ContainsKey(n) ? objFilter.objMapFoldDictionary[n] : n));
                 Folder objFolder = new Folder();
                 objFolder.m_objFolderID.m_strFolderID = folderEntries.Key;
                 objFolder.m_objFolderID.m_objMailboxId.m_strReaderID = m_objCreateParam.m_strSourcePath;
-                objFolder.m_strFolderName = folderEntries.Key.Substring(folderEntries.Key.LastIndexOf('/') + 1);
-                objFolder.m_folderPath = "\\" + strDatabase + "\\" + folderEntries.Key.Replace('/', '\\');
+                objFolder.m_strFolderName = strMapped.Substring(strMapped.LastIndexOf('/') + 1);
+                objFolder.m_folderPath = "\\" + strDatabase + "\\" + strMapped.Replace('/', '\\');
                 string strFolderPath = objFolder.m_folderPath;
                 RaiseFolderFound(objFolder);
 
+                ClsFolderCompletion objCompletion = new ClsFolderCompletion();
+                HashSet<string> appointments = new HashSet<string>();
                 uint uiHandedOn = 0;
                 foreach (ZipArchiveEntry objEntry in folderEntries.OrderBy(e => e.Name, StringComparer.Ordinal))
                 {
@@ -79,7 +94,8 @@ namespace TORTEZA.NSFReader
                         {
                             // a document that cannot be read is not handed on
                         }
-                        if (objItem != null && IsChosen(objItem, objItemTypes))
+                        if (objItem != null && IsChosen(objItem, objItemTypes) && IsInRange(objItem, objFilter)
+                            && !IsDuplicate(objItem, objFilter, contacts, appointments, objCompletion))
                         {
                             ItemID objID = IdOf(objItem);
                             objID.m_objFolderID = objFolder.m_objFolderID;
@@ -90,12 +106,13 @@ namespace TORTEZA.NSFReader
                             uiHandedOn++;
                             RaiseItemFound(objItem);
                         }
+                        else if (objItem != null)
+                            Discard(objItem);
                     }
                     int iNow = ++iDone * 100 / iTotal;
                     if (iNow != iPercentage)
                         RaiseUpdatePercentage(iPercentage = iNow);
                 }
-                ClsFolderCompletion objCompletion = new ClsFolderCompletion();
                 objCompletion.m_objFolderID = objFolder.m_objFolderID;
                 objCompletion.m_uiFolderItemsCnt = (uint)folderEntries.Count();
                 RaiseFolderCompletion(objCompletion);
@@ -170,6 +187,13 @@ namespace TORTEZA.NSFReader
                 Mail objMail = new Mail();
                 objMail.m_strEMLFilePath = CopyToTemp(p_objEntry, strExtension);
                 MimeMessage objMessage = MimeMessage.Load(objMail.m_strEMLFilePath);
+                if (m_objSMTPFormat != null)
+                {
+                    // the copy handed on gets the converted sender and recipients
+                    foreach (Header objHeader in objMessage.Headers.Where(h => h.Id == HeaderId.From || h.Id == HeaderId.To || h.Id == HeaderId.Cc || h.Id == HeaderId.Bcc).ToList())
+                        objHeader.Value = ConvertAddressList(objHeader.Value);
+                    objMessage.WriteTo(objMail.m_strEMLFilePath);
+                }
                 objMail.Subject = objMessage.Subject;
                 objMail.SentOn = objMessage.Date.LocalDateTime;
                 return objMail;
@@ -178,6 +202,8 @@ namespace TORTEZA.NSFReader
             {
                 AppointmentItem objAppointment = new AppointmentItem();
                 objAppointment.ICSPath = CopyToTemp(p_objEntry, strExtension);
+                if (m_objSMTPFormat != null)
+                    File.WriteAllLines(objAppointment.ICSPath, File.ReadAllLines(objAppointment.ICSPath).Select(ConvertIcsLine));
                 foreach (KeyValuePair<string, string> item in ReadItems(File.ReadAllText(objAppointment.ICSPath)))
                 {
                     string strName = item.Key.Split(';')[0].ToUpperInvariant();
@@ -206,7 +232,104 @@ namespace TORTEZA.NSFReader
             }
             foreach (KeyValuePair<string, string> item in items)
                 SetMember(objItem, item.Key, item.Value);
+            if (m_objSMTPFormat != null)
+                foreach (string strName in new[] { "SenderEmailAddress", "To", "CC", "BCC" })
+                {
+                    FieldInfo objField = objItem.GetType().GetField(strName);
+                    PropertyInfo objProperty = objItem.GetType().GetProperty(strName);
+                    string strValue = (string)(objField != null ? objField.GetValue(objItem) : objProperty?.GetValue(objItem, null));
+                    if (!string.IsNullOrEmpty(strValue))
+                        SetMember(objItem, strName, m_objSMTPFormat.checkLDAPAddress(strValue));
+                }
             return objItem;
+        }
+
+        /// <summary>Each address of an EML address header ("Name &lt;address&gt;" or the address alone), converted.</summary>
+        private string ConvertAddressList(string p_strValue)
+        {
+            return string.Join(", ", p_strValue.Split(',').Where(a => a.Trim() != "").Select(a =>
+            {
+                string strAddress = a.Trim(), strName = "";
+                int iOpen = strAddress.LastIndexOf('<');
+                if (iOpen > 0 && strAddress.EndsWith(">"))
+                {
+                    strName = strAddress.Substring(0, iOpen).Trim();
+                    strAddress = strAddress.Substring(iOpen + 1, strAddress.Length - iOpen - 2);
+                }
+                string strConverted = m_objSMTPFormat.checkLDAPAddress(strAddress.Trim('"')).Replace(";", ", ");
+                return strName == "" || strConverted.Contains("<") || strConverted.Contains(",") ? strConverted : strName + " <" + strConverted + ">";
+            }));
+        }
+
+        /// <summary>An ICS ORGANIZER or ATTENDEE line with its mailto: address converted.</summary>
+        private string ConvertIcsLine(string p_strLine)
+        {
+            int iMailto = p_strLine.IndexOf("mailto:", StringComparison.OrdinalIgnoreCase);
+            if (iMailto < 0 || !(p_strLine.StartsWith("ORGANIZER", StringComparison.OrdinalIgnoreCase) || p_strLine.StartsWith("ATTENDEE", StringComparison.OrdinalIgnoreCase)))
+                return p_strLine;
+            string strConverted = m_objSMTPFormat.checkLDAPAddress(p_strLine.Substring(iMailto + 7));
+            // the CSV map gives "First Last<address>": the line keeps the address
+            if (strConverted.Contains("<"))
+                strConverted = strConverted.Substring(strConverted.LastIndexOf('<') + 1).TrimEnd('>');
+            return p_strLine.Substring(0, iMailto + 7) + strConverted;
+        }
+
+        /// <summary>With an include list only the listed folders are read: a folder is listed by its name, its path (Projects/Q3 or Projects\Q3) or a parent's path.</summary>
+        private static bool IsIncluded(FilterOption p_objFilter, string p_strFolder)
+        {
+            if (p_objFilter == null || !p_objFilter.bIsIncludeFolder || p_objFilter.IncludeFoldList == null)
+                return true;
+            string strName = p_strFolder.Substring(p_strFolder.LastIndexOf('/') + 1);
+            return p_objFilter.IncludeFoldList.Select(f => f.Replace('\\', '/').Trim('/')).Any(f => f.Equals(strName, StringComparison.OrdinalIgnoreCase)
+                || f.Equals(p_strFolder, StringComparison.OrdinalIgnoreCase) || p_strFolder.StartsWith(f + "/", StringComparison.OrdinalIgnoreCase));
+        }
+
+        /// <summary>A chosen date range keeps the items dated in it (whole days, both ends in): mails by SentOn, calendar entries and journal entries by Start, tasks by StartDate.</summary>
+        private static bool IsInRange(GenericMessageItem p_objItem, FilterOption p_objFilter)
+        {
+            if (p_objFilter == null)
+                return true;
+            if (p_objItem is Mail && p_objFilter.bIsEmailFilter)
+                return InRange(((Mail)p_objItem).SentOn, p_objFilter.ObjDateMailFrom, p_objFilter.ObjDateMailTo);
+            if (p_objItem is AppointmentItem && p_objFilter.bIsCalFilter)
+                return InRange(((AppointmentItem)p_objItem).Start, p_objFilter.ObjDateCalFrom, p_objFilter.ObjDateCalTo);
+            if (p_objItem is TaskItem && p_objFilter.bIsTaskFilter)
+                return InRange(((TaskItem)p_objItem).StartDate, p_objFilter.ObjDateTaskFrom, p_objFilter.ObjDateTaskTo);
+            if (p_objItem is JournalItem && p_objFilter.bIsJournalFilter)
+                return InRange(((JournalItem)p_objItem).Start, p_objFilter.ObjJournalFrom, p_objFilter.ObjJournalTo);
+            return true;
+        }
+
+        private static bool InRange(DateTime p_dtDate, DateTime p_dtFrom, DateTime p_dtTo)
+        {
+            return p_dtDate.Date >= p_dtFrom.Date && p_dtDate.Date <= p_dtTo.Date;
+        }
+
+        /// <summary>
+        /// A contact whose chosen fields all hold the values of an earlier contact's is left out (when asked);
+        /// a calendar entry with the subject, start, end and location of an earlier one in its folder is
+        /// left out and counted under IPM_APPOINTMENT.
+        /// </summary>
+        private static bool IsDuplicate(GenericMessageItem p_objItem, FilterOption p_objFilter, HashSet<string> p_contacts, HashSet<string> p_appointments, ClsFolderCompletion p_objCompletion)
+        {
+            if (p_objItem is ContactItem && p_objFilter != null && p_objFilter.bIsExcludeDupContacts && p_objFilter.DupContactFields != null && p_objFilter.DupContactFields.Count > 0)
+                return !p_contacts.Add(string.Join("\u0001", p_objFilter.DupContactFields.Cast<string>().Select(f => Convert.ToString(typeof(ContactItem).GetField(f)?.GetValue(p_objItem), CultureInfo.InvariantCulture))));
+            AppointmentItem objAppointment = p_objItem as AppointmentItem;
+            if (objAppointment == null || p_appointments.Add(objAppointment.Subject + "\u0001" + objAppointment.Start.Ticks + "\u0001" + objAppointment.End.Ticks + "\u0001" + objAppointment.Location))
+                return false;
+            string strKey = IPMClassType.IPM_APPOINTMENT.ToString();
+            uint uiCount;
+            p_objCompletion.FolderDuplicateEntriesCount.TryGetValue(strKey, out uiCount);
+            p_objCompletion.FolderDuplicateEntriesCount[strKey] = uiCount + 1;
+            return true;
+        }
+
+        /// <summary>The temp copy of an item that is not handed on goes (Manager deletes those it gets).</summary>
+        private static void Discard(GenericMessageItem p_objItem)
+        {
+            string strPath = (p_objItem as Mail)?.m_strEMLFilePath ?? (p_objItem as AppointmentItem)?.ICSPath;
+            if (strPath != null)
+                File.Delete(strPath);
         }
 
         private string CopyToTemp(ZipArchiveEntry p_objEntry, string p_strExtension)

@@ -343,39 +343,47 @@ namespace ZenroTra.View
             // 
             // rdBtnMailFilters
             // 
+            this.rdBtnMailFilters.AutoCheck = false;
             this.rdBtnMailFilters.Location = new System.Drawing.Point(14, 20);
             this.rdBtnMailFilters.Name = "rdBtnMailFilters";
             this.rdBtnMailFilters.Size = new System.Drawing.Size(100, 20);
             this.rdBtnMailFilters.TabIndex = 26;
             this.rdBtnMailFilters.Text = "Mail filter";
             this.rdBtnMailFilters.UseVisualStyleBackColor = true;
+            this.rdBtnMailFilters.Click += new System.EventHandler(this.rdBtnMailFilters_Click);
             // 
             // rdBtnCalFilters
             // 
+            this.rdBtnCalFilters.AutoCheck = false;
             this.rdBtnCalFilters.Location = new System.Drawing.Point(118, 20);
             this.rdBtnCalFilters.Name = "rdBtnCalFilters";
             this.rdBtnCalFilters.Size = new System.Drawing.Size(115, 20);
             this.rdBtnCalFilters.TabIndex = 27;
             this.rdBtnCalFilters.Text = "Calendar filter";
             this.rdBtnCalFilters.UseVisualStyleBackColor = true;
+            this.rdBtnCalFilters.Click += new System.EventHandler(this.rdBtnCalFilters_Click);
             // 
             // rdBtnTaskFilters
             // 
+            this.rdBtnTaskFilters.AutoCheck = false;
             this.rdBtnTaskFilters.Location = new System.Drawing.Point(237, 20);
             this.rdBtnTaskFilters.Name = "rdBtnTaskFilters";
             this.rdBtnTaskFilters.Size = new System.Drawing.Size(95, 20);
             this.rdBtnTaskFilters.TabIndex = 28;
             this.rdBtnTaskFilters.Text = "Task filter";
             this.rdBtnTaskFilters.UseVisualStyleBackColor = true;
+            this.rdBtnTaskFilters.Click += new System.EventHandler(this.rdBtnTaskFilters_Click);
             // 
             // rdBtnJournalFilters
             // 
+            this.rdBtnJournalFilters.AutoCheck = false;
             this.rdBtnJournalFilters.Location = new System.Drawing.Point(336, 20);
             this.rdBtnJournalFilters.Name = "rdBtnJournalFilters";
             this.rdBtnJournalFilters.Size = new System.Drawing.Size(110, 20);
             this.rdBtnJournalFilters.TabIndex = 29;
             this.rdBtnJournalFilters.Text = "Journal filter";
             this.rdBtnJournalFilters.UseVisualStyleBackColor = true;
+            this.rdBtnJournalFilters.Click += new System.EventHandler(this.rdBtnJournalFilters_Click);
             // 
             // chkBoxExcldDupContacts
             // 
@@ -385,6 +393,7 @@ namespace ZenroTra.View
             this.chkBoxExcldDupContacts.TabIndex = 30;
             this.chkBoxExcldDupContacts.Text = "Exclude duplicate contacts";
             this.chkBoxExcldDupContacts.UseVisualStyleBackColor = true;
+            this.chkBoxExcldDupContacts.Click += new System.EventHandler(this.chkBoxExcldDupContacts_Click);
             // 
             // chkAdvSettings
             // 
@@ -394,6 +403,7 @@ namespace ZenroTra.View
             this.chkAdvSettings.TabIndex = 31;
             this.chkAdvSettings.Text = "Advanced settings";
             this.chkAdvSettings.UseVisualStyleBackColor = true;
+            this.chkAdvSettings.Click += new System.EventHandler(this.chkAdvSettings_Click);
             // 
             // btnExport
             // 

@@ -5,6 +5,7 @@ using System.Threading;
 using System.Windows.Forms;
 using ZenroTra.Classes;
 using ZenroTra.Model;
+using ZenroTra.Presenter;
 
 namespace ZenroTra.View
 {
@@ -54,11 +55,13 @@ namespace ZenroTra.View
         private Manager m_objManager = null;
         private ExportThreadParams m_objThreadParams = null;
         private bool m_bIsExported = false;
+        private readonly ExportToPSTPresenter m_objPresenter;
 
         public ExportToPST()
         {
             InitializeComponent();
             cmbBoxSplitType.SelectedItem = "GB";
+            m_objPresenter = new ExportToPSTPresenter(this);
         }
 
         /// <summary>A demo export reads at most 25 items of each folder; the screen says so.</summary>
@@ -104,6 +107,45 @@ namespace ZenroTra.View
             cmbBoxSplitType.Enabled = chkBoxSplitPST.Checked;
         }
 
+        // Ticking a box or pressing a filter button opens its dialog through the presenter; the presenter
+        // unticks it again when the dialog leaves nothing applied. The filter buttons do not check
+        // themselves (AutoCheck off), so each shows its own filter, not one of four.
+        private void chkAdvSettings_Click(object sender, EventArgs e)
+        {
+            if (chkAdvSettings.Checked)
+                m_objPresenter.AdvSettings();
+        }
+
+        private void chkBoxExcldDupContacts_Click(object sender, EventArgs e)
+        {
+            if (chkBoxExcldDupContacts.Checked)
+                m_objPresenter.SetContFilter();
+        }
+
+        private void rdBtnMailFilters_Click(object sender, EventArgs e)
+        {
+            rdBtnMailFilters.Checked = true;
+            m_objPresenter.SetMailFilter();
+        }
+
+        private void rdBtnCalFilters_Click(object sender, EventArgs e)
+        {
+            rdBtnCalFilters.Checked = true;
+            m_objPresenter.SetCalFilter();
+        }
+
+        private void rdBtnTaskFilters_Click(object sender, EventArgs e)
+        {
+            rdBtnTaskFilters.Checked = true;
+            m_objPresenter.SetTaskFilter();
+        }
+
+        private void rdBtnJournalFilters_Click(object sender, EventArgs e)
+        {
+            rdBtnJournalFilters.Checked = true;
+            m_objPresenter.SetJournalFilter();
+        }
+
         /// <summary>Starts Manager.StartMigration on a worker thread with the screen's choices.</summary>
         private void btnExport_Click(object sender, EventArgs e)
         {
@@ -112,17 +154,7 @@ namespace ZenroTra.View
                 MessageBox.Show(this, "Choose the source and the destination folder.", MessageClass.strAppName);
                 return;
             }
-            FilterOptions objFilterOptions = new FilterOptions();
-            objFilterOptions.MailSelected = chkBoxMail.Checked;
-            objFilterOptions.CalendarSelected = chkBoxCalendar.Checked;
-            objFilterOptions.ContactSelected = chkBoxContacts.Checked;
-            objFilterOptions.TaskSelected = chkBoxTasks.Checked;
-            objFilterOptions.JournalSelected = chkBoxJournal.Checked;
-            objFilterOptions.ISSplitPST = chkBoxSplitPST.Checked;
-            objFilterOptions.Splitlimit = numSplitSize.Value;
-            objFilterOptions.SplitType = cmbBoxSplitType.SelectedItem.ToString();
-            objFilterOptions.ISMergePST = chkBoxMergePST.Checked;
-            objFilterOptions.IsMaintainFoldHierarchy = chkBoxMaintainFoldHierarchy.Checked;
+            FilterOptions objFilterOptions = GetFilterOptions();
 
             m_objThreadParams = new ExportThreadParams();
             m_objThreadParams.FilterOptions = objFilterOptions;
@@ -153,6 +185,55 @@ namespace ZenroTra.View
             });
             objThread.IsBackground = true;
             objThread.Start(m_objThreadParams);
+        }
+
+        /// <summary>The screen's choices and the options its dialogs applied, as the export takes them.</summary>
+        internal FilterOptions GetFilterOptions()
+        {
+            FilterOptions objFilterOptions = new FilterOptions();
+            objFilterOptions.MailSelected = chkBoxMail.Checked;
+            objFilterOptions.CalendarSelected = chkBoxCalendar.Checked;
+            objFilterOptions.ContactSelected = chkBoxContacts.Checked;
+            objFilterOptions.TaskSelected = chkBoxTasks.Checked;
+            objFilterOptions.JournalSelected = chkBoxJournal.Checked;
+            objFilterOptions.ISSplitPST = chkBoxSplitPST.Checked;
+            objFilterOptions.Splitlimit = numSplitSize.Value;
+            objFilterOptions.SplitType = cmbBoxSplitType.SelectedItem.ToString();
+            objFilterOptions.ISMergePST = chkBoxMergePST.Checked;
+            objFilterOptions.IsMaintainFoldHierarchy = chkBoxMaintainFoldHierarchy.Checked;
+            // the advanced settings and the duplicate contacts count while their box stays ticked
+            if (chkAdvSettings.Checked && m_ISAdvSettings)
+            {
+                objFilterOptions.AllDocs = m_ISAllDocs;
+                objFilterOptions.InetHeader = m_ISInetHeader;
+                objFilterOptions.RemoveEncryption = m_ISRemoveEncryption;
+                objFilterOptions.HTMLFormatting = m_ISHTMLFormatting;
+                objFilterOptions.DockLinks = m_ISDockLink;
+                objFilterOptions.SetSMTP = m_ISSetSMTP;
+                objFilterOptions.SMTPFormat = m_StrSMTPFormat;
+                objFilterOptions.DomainName = m_StrDomainName;
+                objFilterOptions.AddCSV = m_ISAddCSV;
+                objFilterOptions.CSVFilePath = m_StrCSVFilePath;
+                objFilterOptions.FolderMapping = m_ISFolderMapping;
+                objFilterOptions.objMapFoldDictionary = objMapFoldDictionary;
+                objFilterOptions.bIsIncludeFold = m_ISIncludeFoldList;
+                objFilterOptions.IncludeFolderList = m_IncludeFoldList;
+            }
+            objFilterOptions.EmailDateFilter = m_ISEmailFilter;
+            objFilterOptions.EmailFrom = EmailFrom;
+            objFilterOptions.EmailTo = EmailTo;
+            objFilterOptions.CalendarDateFilter = m_ISCalFilter;
+            objFilterOptions.CalFrom = CalFrom;
+            objFilterOptions.CalTo = CalTo;
+            objFilterOptions.TaskDateFilter = m_ISTaskFilter;
+            objFilterOptions.TaskFrom = TaskFrom;
+            objFilterOptions.TaskTo = TaskTo;
+            objFilterOptions.JournalDateFilter = m_ISJournalFilter;
+            objFilterOptions.JournalFrom = JournalFrom;
+            objFilterOptions.JournalTo = JournalTo;
+            objFilterOptions.IsExcludDupContacts = chkBoxExcldDupContacts.Checked && m_ISDupContFields;
+            objFilterOptions.DupContactFields = m_objDupContFields;
+            return objFilterOptions;
         }
 
         private void btnStop_Click(object sender, EventArgs e)
