@@ -4,6 +4,7 @@ using System.IO;
 using System.IO.Compression;
 using System.Linq;
 using System.Threading;
+using Aspose.Email.Mapi;
 using Aspose.Email.Storage.Pst;
 using Xunit;
 using ZenroTra.Model;
@@ -93,6 +94,28 @@ namespace Tests
 
             Export(nsf, Options());
             Assert.True(File.Exists(Path.Combine(m_dir, "sample(1)", "sample.pst")));
+        }
+
+        [Fact]
+        public void RepeatingAppointmentsOfADocumentAndOfAnIcsFileKeepTheirRecurrence()
+        {
+            string nsf = Nsf(m_dir, "Calendar/weekly.txt", "Form: Appointment\nSubject: Review weekly\nStart: 2024-06-04 10:00\nEnd: 2024-06-04 11:00\nIsRecurring: true\n"
+                + "RecurrenceObject.RecurrencePattern: weekly\nRecurrenceObject.WeeklyRecurrence.Interval: 1\nRecurrenceObject.WeeklyRecurrence.WeekDays: 2;4\n"
+                + "RecurrenceObject.WeeklyRecurrence.EndAfter: true\nRecurrenceObject.WeeklyRecurrence.Occurrence: 4",
+                "Calendar/standup.ics", "BEGIN:VCALENDAR\nBEGIN:VEVENT\nSUMMARY:Standup\nDTSTART:20240603T090000Z\nDTEND:20240603T091500Z\nRRULE:FREQ=WEEKLY;BYDAY=MO,WE;COUNT=6\nEND:VEVENT\nEND:VCALENDAR");
+
+            Export(nsf, Options());
+            List<MapiCalendarWeeklyRecurrencePattern> patterns;
+            using (PersonalStorage pst = PersonalStorage.FromFile(Path.Combine(m_dir, "sample", "sample.pst")))
+                patterns = pst.RootFolder.GetSubFolder("Calendar").GetContents().Select(m => (MapiCalendar)pst.ExtractMessage(m).ToMapiMessageItem())
+                    .OrderBy(c => c.Subject).Select(c => Assert.IsType<MapiCalendarWeeklyRecurrencePattern>(c.Recurrence.RecurrencePattern)).ToList();
+
+            Assert.Equal(MapiCalendarDayOfWeek.Tuesday | MapiCalendarDayOfWeek.Thursday, patterns[0].DayOfWeek);
+            Assert.Equal(4u, patterns[0].OccurrenceCount);
+            Assert.Equal(MapiCalendarDayOfWeek.Monday | MapiCalendarDayOfWeek.Wednesday, patterns[1].DayOfWeek);
+            Assert.Equal(6u, patterns[1].OccurrenceCount);
+            Assert.All(patterns, p => Assert.Equal(MapiCalendarRecurrenceEndType.EndAfterNOccurrences, p.EndType));
+            Assert.All(patterns, p => Assert.Equal(1u, p.Period));
         }
 
         [Fact]

@@ -2,8 +2,9 @@
 // 004_PSTWriter/src/PSTWriter. Appointment.Load reads an ICS file and RequestApointment writes one
 // (METHOD:REQUEST) through the small RFC 5545 reader and writer below: Ical.Net, the served iCalendar
 // library, cannot be restored for net48 here (its Portable.System.DateTimeOnly dependency is not served).
-// Reminders and the iCalendar recurrence patterns are kept as data only; only code that no job
-// reaches sets them.
+// An RRULE is kept as its text, written back and made the stored calendar's recurrence (MapiCalendar).
+// Reminders and the Recurrences pattern classes are kept as data only; only code that no job reaches
+// sets them.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -73,6 +74,9 @@ namespace Aspose.Email.Calendar
 
         internal string Method { get; set; }
 
+        /// <summary>The RRULE value as the file gives it, e.g. "FREQ=WEEKLY;BYDAY=MO,WE;COUNT=6".</summary>
+        internal string RecurrenceRule { get; set; }
+
         /// <summary>Reads the first VEVENT of the file.</summary>
         public static Appointment Load(string path)
         {
@@ -106,6 +110,8 @@ namespace Aspose.Email.Calendar
             Text(ics, "DESCRIPTION", a.Description);
             Date(ics, "DTSTART", a.StartDate, a.IsAllDay);
             Date(ics, "DTEND", a.EndDate, a.IsAllDay);
+            if (a.RecurrenceRule != null)
+                ics.Append("RRULE:").Append(a.RecurrenceRule).Append("\r\n");
             if (a.Organizer != null && !string.IsNullOrWhiteSpace(a.Organizer.Address))
                 Person(ics, "ORGANIZER", a.Organizer, null);
             foreach (MailAddress attendee in a.Attendees)
@@ -178,6 +184,7 @@ namespace Aspose.Email.Calendar
                             a.IsAllDay = allDay;
                             break;
                         case "DTEND": a.EndDate = ParseDate(value, parameters, out _); break;
+                        case "RRULE": a.RecurrenceRule = value.Trim(); break;
                         case "ORGANIZER": a.Organizer = Address(value, parameters); break;
                         case "ATTENDEE":
                             parameters.TryGetValue("ROLE", out string role);
@@ -249,7 +256,7 @@ namespace Aspose.Email.Calendar
         }
 
         /// <summary>UTC ("...Z"), a TZID zone (local time when the zone is unknown here), or a date.</summary>
-        private static DateTime ParseDate(string value, Dictionary<string, string> parameters, out bool allDay)
+        internal static DateTime ParseDate(string value, Dictionary<string, string> parameters, out bool allDay)
         {
             value = value.Trim();
             allDay = value.Length == 8;

@@ -1,6 +1,9 @@
 // Stand-in for the Aspose.Email library (MAPI calendar items and recurrence), written from the
 // callers in 004_PSTWriter/src/PSTWriter. Only the members that code uses.
 using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
 using Aspose.Email.Calendar;
 using Aspose.Email.Calendar.Recurrences;
 
@@ -162,6 +165,7 @@ namespace Aspose.Email.Mapi
                 IsAllDay = appointment.IsAllDay,
                 BusyStatus = MapiCalendarBusyStatus.Busy,
                 Attendees = new MapiCalendarAttendees(),
+                Recurrence = RecurrenceOf(appointment),
             };
             foreach (MailAddress attendee in appointment.Attendees)
                 calendar.Attendees.AppointmentRecipients.Add(attendee.Address, attendee.DisplayName, MapiRecipientType.MAPI_TO);
@@ -170,6 +174,61 @@ namespace Aspose.Email.Mapi
             foreach (MapiRecipient attendee in calendar.Attendees.AppointmentRecipients)
                 message.Recipients.Add(attendee.EmailAddress, attendee.DisplayName, attendee.RecipientType);
             return calendar;
+        }
+
+        private static readonly string[] Days = { "SU", "MO", "TU", "WE", "TH", "FR", "SA" };
+
+        /// <summary>
+        /// The event's RRULE as the writer builds a recurrence from an item's fields: FREQ DAILY, WEEKLY,
+        /// MONTHLY or YEARLY (a month pattern whose period counts months), INTERVAL, BYDAY (days, or a day
+        /// at a position: 2TU, -1FR, or with BYSETPOS), BYMONTHDAY, and COUNT or UNTIL; null without a rule.
+        /// </summary>
+        private static MapiCalendarEventRecurrence RecurrenceOf(Appointment appointment)
+        {
+            if (appointment.RecurrenceRule == null)
+                return null;
+            Dictionary<string, string> rule = appointment.RecurrenceRule.ToUpperInvariant().Split(';').Select(p => p.Split('='))
+                .Where(p => p.Length == 2).ToDictionary(p => p[0], p => p[1]);
+            rule.TryGetValue("FREQ", out string freq);
+            uint interval = rule.TryGetValue("INTERVAL", out string value) ? uint.Parse(value, CultureInfo.InvariantCulture) : 1;
+            // without BYDAY the rule repeats on the start's day
+            string[] days = rule.TryGetValue("BYDAY", out value) ? value.Split(',') : new[] { Days[(int)appointment.StartDate.DayOfWeek] };
+            MapiCalendarDayOfWeek dayOfWeek = 0;
+            int position = 0;
+            foreach (string day in days)
+            {
+                dayOfWeek |= (MapiCalendarDayOfWeek)(1 << Array.IndexOf(Days, day.Substring(day.Length - 2)));
+                if (day.Length > 2)
+                    position = int.Parse(day.Substring(0, day.Length - 2), CultureInfo.InvariantCulture);
+            }
+            if (rule.TryGetValue("BYSETPOS", out value))
+                position = int.Parse(value, CultureInfo.InvariantCulture);
+            uint months = freq == "YEARLY" ? interval * 12 : interval;
+            MapiCalendarRecurrencePattern pattern;
+            if (freq == "DAILY")
+                pattern = new MapiCalendarDailyRecurrencePattern { PatternType = rule.ContainsKey("BYDAY") ? MapiCalendarRecurrencePatternType.Week : MapiCalendarRecurrencePatternType.Day, DayOfWeek = dayOfWeek, Period = interval };
+            else if (freq == "WEEKLY")
+                pattern = new MapiCalendarWeeklyRecurrencePattern { PatternType = MapiCalendarRecurrencePatternType.Week, DayOfWeek = dayOfWeek, Period = interval };
+            else if (freq != "MONTHLY" && freq != "YEARLY")
+                return null;
+            else if (position != 0)
+                pattern = new MapiCalendarMonthlyNthRecurrencePattern { PatternType = MapiCalendarRecurrencePatternType.MonthNth, DayOfWeek = dayOfWeek, Position = (DayPosition)position, Period = months };
+            else
+                pattern = new MapiCalendarMonthlyRecurrencePattern { PatternType = MapiCalendarRecurrencePatternType.Month, Period = months,
+                    Day = rule.TryGetValue("BYMONTHDAY", out value) ? uint.Parse(value, CultureInfo.InvariantCulture) : (uint)appointment.StartDate.Day };
+            pattern.StartDate = appointment.StartDate;
+            pattern.EndType = MapiCalendarRecurrenceEndType.NeverEnd;
+            if (rule.TryGetValue("COUNT", out value))
+            {
+                pattern.EndType = MapiCalendarRecurrenceEndType.EndAfterNOccurrences;
+                pattern.OccurrenceCount = uint.Parse(value, CultureInfo.InvariantCulture);
+            }
+            else if (rule.TryGetValue("UNTIL", out value))
+            {
+                pattern.EndType = MapiCalendarRecurrenceEndType.EndAfterDate;
+                pattern.EndDate = Ics.ParseDate(value, new Dictionary<string, string>(), out _);
+            }
+            return new MapiCalendarEventRecurrence { RecurrencePattern = pattern, ClipStart = appointment.StartDate, ClipEnd = appointment.EndDate };
         }
     }
 }

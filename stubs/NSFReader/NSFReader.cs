@@ -356,12 +356,31 @@ namespace TORTEZA.NSFReader
             return items;
         }
 
-        /// <summary>Sets the field or property of that name, when the item has one of a type a value line can give.</summary>
-        private static void SetMember(GenericMessageItem p_objItem, string p_strName, string p_strValue)
+        /// <summary>
+        /// Sets the field or property of that name, when the item has one of a type a value line can give;
+        /// a dotted name ("RecurrenceObject.WeeklyRecurrence.Interval") sets a nested member, creating a null object on the way.
+        /// </summary>
+        private static void SetMember(object p_objItem, string p_strName, string p_strValue)
         {
             const BindingFlags FLAGS = BindingFlags.Public | BindingFlags.Instance | BindingFlags.IgnoreCase;
-            FieldInfo objField = p_objItem.GetType().GetField(p_strName, FLAGS);
-            PropertyInfo objProperty = objField == null ? p_objItem.GetType().GetProperty(p_strName, FLAGS) : null;
+            int iDot = p_strName.IndexOf('.');
+            string strMember = iDot < 0 ? p_strName : p_strName.Substring(0, iDot);
+            FieldInfo objField = p_objItem.GetType().GetField(strMember, FLAGS);
+            PropertyInfo objProperty = objField == null ? p_objItem.GetType().GetProperty(strMember, FLAGS) : null;
+            if (iDot > 0 && (objField != null || objProperty != null && objProperty.CanWrite))
+            {
+                object objOwner = objField != null ? objField.GetValue(p_objItem) : objProperty.GetValue(p_objItem, null);
+                if (objOwner == null)
+                {
+                    objOwner = Activator.CreateInstance(objField != null ? objField.FieldType : objProperty.PropertyType);
+                    if (objField != null)
+                        objField.SetValue(p_objItem, objOwner);
+                    else
+                        objProperty.SetValue(p_objItem, objOwner, null);
+                }
+                SetMember(objOwner, p_strName.Substring(iDot + 1), p_strValue);
+                return;
+            }
             Type objType = objField != null ? objField.FieldType : objProperty != null && objProperty.CanWrite ? objProperty.PropertyType : null;
             if (objType == null)
                 return;
