@@ -367,26 +367,17 @@ namespace TORTEZA.NSFReader
             string strMember = iDot < 0 ? p_strName : p_strName.Substring(0, iDot);
             FieldInfo objField = p_objItem.GetType().GetField(strMember, FLAGS);
             PropertyInfo objProperty = objField == null ? p_objItem.GetType().GetProperty(strMember, FLAGS) : null;
-            if (iDot > 0 && (objField != null || objProperty != null && objProperty.CanWrite))
-            {
-                object objOwner = objField != null ? objField.GetValue(p_objItem) : objProperty.GetValue(p_objItem, null);
-                if (objOwner == null)
-                {
-                    objOwner = Activator.CreateInstance(objField != null ? objField.FieldType : objProperty.PropertyType);
-                    if (objField != null)
-                        objField.SetValue(p_objItem, objOwner);
-                    else
-                        objProperty.SetValue(p_objItem, objOwner, null);
-                }
-                SetMember(objOwner, p_strName.Substring(iDot + 1), p_strValue);
-                return;
-            }
             Type objType = objField != null ? objField.FieldType : objProperty != null && objProperty.CanWrite ? objProperty.PropertyType : null;
             if (objType == null)
                 return;
             Type objValueType = Nullable.GetUnderlyingType(objType) ?? objType;
             object objValue;
-            if (objValueType == typeof(List<DistListEntry>))
+            if (iDot > 0)
+            {
+                objValue = (objField != null ? objField.GetValue(p_objItem) : objProperty.GetValue(p_objItem, null)) ?? Activator.CreateInstance(objType);
+                SetMember(objValue, p_strName.Substring(iDot + 1), p_strValue);
+            }
+            else if (objValueType == typeof(List<DistListEntry>))
                 objValue = p_strValue.Split(';').Where(m => m.Trim() != "").Select(Member).ToList();
             else if (objValueType == typeof(DateTime))
                 objValue = DateTime.Parse(p_strValue, CultureInfo.InvariantCulture);
