@@ -14,7 +14,7 @@ using Xunit;
 namespace Tests
 {
     /// <summary>
-    /// The writer keeps its logger and multipart flag in static fields, so its tests run one at a time.
+    /// The writer keeps its logger in a static field, so its tests run one at a time.
     /// </summary>
     [CollectionDefinition("PSTWriter", DisableParallelization = true)]
     public class PSTWriterCollection { }
@@ -115,6 +115,28 @@ namespace Tests
         }
 
         [Fact]
+        public void AMailKeepsImportanceAndTimesAndIsStoredAsSent()
+        {
+            Mail fromFields = FieldMail("Budget");
+            fromFields.Importance = 1;
+            fromFields.DeferredDeliveryTime = new DateTime(2024, 4, 3, 8, 0, 0);
+            // A file with an attachment that the item's own list does not hold.
+            string emlPath = Path.Combine(m_dir, "attached.eml");
+            File.WriteAllText(emlPath, File.ReadAllText(EmlPath).Replace("Content-Type: text/plain; charset=utf-8",
+                "Content-Type: multipart/mixed; boundary=b\n\n--b\nContent-Type: text/plain\n\nSee the file.\n--b\n" +
+                "Content-Type: text/plain; name=figures.txt\nContent-Disposition: attachment; filename=figures.txt\n\n1,2,3\n--b--"));
+            Mail fromFile = new Mail { m_strEMLFilePath = emlPath, Subject = "Quarterly figures", LastModificationTime = new DateTime(2024, 4, 4, 12, 0, 0) };
+
+            List<MapiMessage> stored = WriteAndReadBack("Inbox", fromFields, fromFile).Cast<MapiMessage>().ToList();
+
+            Assert.Equal(1, BitConverter.ToInt32(stored[0].Properties[MapiPropertyTag.PR_IMPORTANCE].Data, 0));
+            Assert.Equal(fromFields.DeferredDeliveryTime.ToFileTime(), BitConverter.ToInt64(stored[0].Properties[MapiPropertyTag.PR_DEFERRED_DELIVERY_TIME].Data, 0));
+            Assert.False(stored[0].Flags.HasFlag(MapiMessageFlags.MSGFLAG_UNSENT));
+            Assert.Equal("figures.txt", stored[1].Attachments.Single().LongFileName);
+            Assert.Equal(fromFile.LastModificationTime.ToFileTime(), BitConverter.ToInt64(stored[1].Properties[MapiPropertyTag.PR_LAST_MODIFICATION_TIME].Data, 0));
+        }
+
+        [Fact]
         public void ASecondFileStartsWhenTheSizeLimitIsReached()
         {
             // The limit is one byte above an empty PST, so the first mail fits and the second does not.
@@ -208,6 +230,8 @@ namespace Tests
             item.Sensitivity = 2;
             item.ReminderSet = true;
             item.ReminderMinutesBeforeStart = 15;
+            item.ResponseStatus = 3;
+            item.MeetingStatus = 1;
             var calendar = Assert.IsType<MapiCalendar>(WriteAndReadBack("Calendar", item).Single());
 
             Assert.Equal("IPM.APPOINTMENT", calendar.MessageClass);
@@ -224,6 +248,8 @@ namespace Tests
             Assert.Null(calendar.Recurrence);
             Assert.Equal(new[] { "bob.roe@example.com:MAPI_TO", "carl.poe@example.com:MAPI_TO", "dora.day@example.com:MAPI_CC", "ann.lee@example.com:MAPI_TO" },
                 calendar.Attendees.AppointmentRecipients.Select(r => r.EmailAddress + ":" + r.RecipientType));
+            // The stand-in file keeps a named property as a "Named:<name>=<value>" field of the item's record.
+            Assert.Contains("Named:ResponseStatus=3", File.ReadAllText(Path.Combine(m_dir, "Items.pst")).Split('\t', '\n'));
         }
 
         [Fact]
@@ -244,14 +270,19 @@ namespace Tests
             monthly.RecurrenceObject.MonthlyRecurrence = new Monthly { RecSubType = RecSubType.ryearth, Week_Day = "2.4", Interval = 1, EndBy = true };
             AppointmentItem yearly = Recurring(RecType.yearly);
             yearly.RecurrenceObject.YearlyRecurrence = new Yearly { RecSubType = RecSubType.regener, DayOfMonth = 10, Interval = 2, NoEndDate = true };
+            AppointmentItem undated = Recurring(RecType.daily);
+            undated.RecurrenceObject.RecurrenceStartDate = undated.RecurrenceObject.RecurrenceEndDate = default(DateTime);
+            undated.RecurrenceObject.DailyRecurrence = new Daily { Interval = 1, EndAfter = true, Occurrence = 5 };
 
-            List<MapiCalendarRecurrencePattern> patterns = WriteAndReadBack("Calendar", daily, weekly, monthly, yearly)
-                .Cast<MapiCalendar>().Select(c => c.Recurrence.RecurrencePattern).ToList();
+            List<MapiCalendarEventRecurrence> recurrences = WriteAndReadBack("Calendar", daily, weekly, monthly, yearly, undated)
+                .Cast<MapiCalendar>().Select(c => c.Recurrence).ToList();
+            List<MapiCalendarRecurrencePattern> patterns = recurrences.Select(r => r.RecurrencePattern).ToList();
 
             var dailyPattern = Assert.IsType<MapiCalendarDailyRecurrencePattern>(patterns[0]);
             Assert.Equal(MapiCalendarRecurrencePatternType.Week, dailyPattern.PatternType);
             Assert.Equal(MapiCalendarDayOfWeek.WeekDays, dailyPattern.DayOfWeek);
             Assert.Equal(MapiCalendarRecurrenceEndType.NeverEnd, dailyPattern.EndType);
+            Assert.Equal(new DateTime(4500, 8, 31, 23, 59, 0), recurrences[0].ClipEnd);
 
             var weeklyPattern = Assert.IsType<MapiCalendarWeeklyRecurrencePattern>(patterns[1]);
             Assert.Equal(MapiCalendarDayOfWeek.Monday | MapiCalendarDayOfWeek.Wednesday | MapiCalendarDayOfWeek.Friday, weeklyPattern.DayOfWeek);
@@ -268,6 +299,8 @@ namespace Tests
             Assert.Equal(10u, yearlyPattern.Day);
             Assert.Equal(24u, yearlyPattern.Period);
             Assert.Equal(new DateTime(2024, 6, 10, 9, 0, 0), yearlyPattern.StartDate);
+
+            Assert.Equal(new DateTime(2024, 6, 10, 9, 0, 0), patterns[4].StartDate);
         }
 
         [Fact]
@@ -279,6 +312,7 @@ namespace Tests
                 FullName = "Ann Lee", FirstName = "Ann", LastName = "Lee", CompanyName = "Acme",
                 MobileTelephoneNumber = "+1 555 0100", BusinessAddressCity = "Springfield",
                 Email1Address = "ann.lee@example.com", Birthday = new DateTime(1990, 5, 17), Categories = "Friends;Work",
+                FlagRequest = "Follow up",
             };
             item.Attachments.Add(photo);
             var contact = Assert.IsType<MapiContact>(WriteAndReadBack("Contacts", item).Single());
@@ -292,6 +326,7 @@ namespace Tests
             Assert.Equal("ann.lee@example.com", contact.ElectronicAddresses.DefaultEmailAddress.EmailAddress);
             Assert.Equal(new DateTime(1990, 5, 17), contact.Events.Birthday);
             Assert.Equal(new[] { "Friends", "Work" }, contact.Categories);
+            Assert.Equal(2, BitConverter.ToInt32(contact.Properties[MapiPropertyTag.PR_FLAG_STATUS].Data, 0));
             Assert.Equal(photo.AsArray, contact.Photo.Data);
             Assert.Equal(MapiContactPhotoImageFormat.Jpeg, contact.Photo.Format);
             Assert.Empty(contact.Attachments);
@@ -324,9 +359,12 @@ namespace Tests
                 To = "bob.roe@example.com;carl.poe@example.com", CC = "no address",
                 IsRecurring = true, RecurrenceType = 1,
             };
+            item.ObjectRecurrence.RecurrenceStartDate = new DateTime(2024, 6, 3);
             item.ObjectRecurrence.RecurrenceEndDate = new DateTime(2024, 12, 31);
-            item.ObjectRecurrence.WeeklyRecurrence = new Weekly { Interval = 1, Occurrence = 20 };
-            var task = Assert.IsType<MapiTask>(WriteAndReadBack("Tasks", item).Single());
+            item.ObjectRecurrence.WeeklyRecurrence = new Weekly { Interval = 1, Occurrence = 20, EndAfter = true };
+            var undated = new TaskItem { Subject = "Some day", Body = "No dates", StartDate = new DateTime(4500, 1, 1), DueDate = new DateTime(4500, 1, 1) };
+            List<MapiTask> tasks = WriteAndReadBack("Tasks", item, undated).Cast<MapiTask>().ToList();
+            var task = tasks[0];
 
             Assert.Equal("IPM.Task", task.MessageClass);
             Assert.Equal("Send figures", task.Subject);
@@ -340,6 +378,11 @@ namespace Tests
             Assert.Equal(MapiCalendarRecurrencePatternType.Week, weekly.PatternType);
             Assert.Equal(new DateTime(2024, 12, 31), weekly.EndDate);
             Assert.Equal(20u, weekly.OccurrenceCount);
+            Assert.Equal(MapiCalendarRecurrenceEndType.EndAfterNOccurrences, weekly.EndType);
+            Assert.Equal(DayOfWeek.Monday, weekly.WeekStartDay);
+            Assert.Equal(new[] { DateTime.MinValue, DateTime.MinValue }, new[] { tasks[1].StartDate, tasks[1].DueDate });
+            // A task assigned to no one is not stored as the assigner's copy.
+            Assert.Equal(new[] { 0, 0 }, new[] { (int)tasks[1].History, (int)tasks[1].Users.Ownership });
         }
 
         [Fact]

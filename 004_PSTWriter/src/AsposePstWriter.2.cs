@@ -621,9 +621,9 @@ internal partial class AsposePstWriter : PSTWriter.PSTWriter
         }
         try
         {
-          // Every importance value from 0 to 2 sets High priority.
+          // Importance values 0, 1 and 2 map to Low, Normal and High.
           if (p_sysEmail.Importance >= 0 && p_sysEmail.Importance <= 2)
-            mailMessage.Priority = MailPriority.High;
+            mailMessage.Priority = p_sysEmail.Importance == 0 ? MailPriority.Low : (p_sysEmail.Importance == 1 ? MailPriority.Normal : MailPriority.High);
         }
         catch (Exception ex)
         {
@@ -688,6 +688,7 @@ internal partial class AsposePstWriter : PSTWriter.PSTWriter
                     // When the path is empty, a null attachment is passed. The resulting exception
                     // is logged, and that attachment is skipped.
                     mailMessage.AddAttachment(asposeAttachment);
+                    asposeAttachment = null;
                   }
                 }
                 catch (Exception ex)
@@ -697,8 +698,8 @@ internal partial class AsposePstWriter : PSTWriter.PSTWriter
               }
               finally
               {
-                // The attachment is disposed right after it is added, whatever happens, in every
-                // iteration.
+                // Only an attachment that was not handed to the message is disposed here; an added
+                // one is released with the message.
                 asposeAttachment?.Dispose();
                 asposeAttachment = null;
               }
@@ -747,10 +748,9 @@ internal partial class AsposePstWriter : PSTWriter.PSTWriter
         }
         try
         {
-          // Masking with the read flag keeps at most that bit, so an unread item clears every
-          // other flag.
+          // An unread item has only the read bit cleared; the other flags are kept.
           if (p_sysEmail.UnRead)
-            mapiMessage.SetMessageFlags(mapiMessage.Flags & MapiMessageFlags.MSGFLAG_READ);
+            mapiMessage.SetMessageFlags(mapiMessage.Flags & ~MapiMessageFlags.MSGFLAG_READ);
         }
         catch (Exception ex)
         {
@@ -769,6 +769,8 @@ internal partial class AsposePstWriter : PSTWriter.PSTWriter
         // Mail properties are applied last, after flags, read state and the RTF body have been
         // set.
         ApplyMailProperties(ref mapiMessage, p_sysEmail, false);
+        // As for a loaded file, the item is stored as a sent message rather than a draft.
+        mapiMessage.SetMessageFlags(mapiMessage.Flags & ~MapiMessageFlags.MSGFLAG_UNSENT);
         folderInfo.AddMessage(mapiMessage);
         result = true;
       }

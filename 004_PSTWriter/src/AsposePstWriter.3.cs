@@ -150,9 +150,9 @@ internal partial class AsposePstWriter : PSTWriter.PSTWriter
             {
                 if (mail.DeferredDeliveryTime != DateTime.MinValue && mail.DeferredDeliveryTime != DateTime.MaxValue)
                 {
-                    // Unlike the other dates, the deferred delivery and expiry times are stored as
-                    // UTF-16 text from ToString(), so their format follows the current culture.
-                    property = new MapiProperty(MapiPropertyTag.PR_DEFERRED_DELIVERY_TIME, Encoding.Unicode.GetBytes(mail.DeferredDeliveryTime.ToString()));
+                    // Like the other dates, the deferred delivery and expiry times are stored as
+                    // file times.
+                    property = new MapiProperty(MapiPropertyTag.PR_DEFERRED_DELIVERY_TIME, ToFileTimeBytes(mail.DeferredDeliveryTime));
                     message.SetProperty(property);
                     property = null;
                 }
@@ -169,7 +169,7 @@ internal partial class AsposePstWriter : PSTWriter.PSTWriter
             {
                 if (mail.ExpiryTime != DateTime.MinValue && mail.ExpiryTime != DateTime.MaxValue)
                 {
-                    property = new MapiProperty(MapiPropertyTag.PR_EXPIRY_TIME, Encoding.Unicode.GetBytes(mail.ExpiryTime.ToString()));
+                    property = new MapiProperty(MapiPropertyTag.PR_EXPIRY_TIME, ToFileTimeBytes(mail.ExpiryTime));
                     message.SetProperty(property);
                     property = null;
                 }
@@ -552,8 +552,8 @@ internal partial class AsposePstWriter : PSTWriter.PSTWriter
 
     /// <summary>
     /// Appends an inline image tag to strcid and adds the file at Attachment_Path as a linked
-    /// resource with the attachment's content id, so the tag and resource match by id. The resource
-    /// is disposed in finally even after being added.
+    /// resource with the attachment's content id, so the tag and resource match by id. Once added,
+    /// the resource is released with the message; finally disposes it only if it was not added.
     /// </summary>
     [MethodImpl(MethodImplOptions.NoInlining)]
     private void GetCIDString(ref MailMessage f_ObjMailMessage, TORTEZA.SysMessagingItems.Attachment f_objAttach, ref string strcid)
@@ -567,6 +567,7 @@ internal partial class AsposePstWriter : PSTWriter.PSTWriter
             linkedResource = new LinkedResource(f_objAttach.Attachment_Path);
             linkedResource.ContentId = f_objAttach.ContentID;
             f_ObjMailMessage.LinkedResources.Add(linkedResource);
+            linkedResource = null;
         }
         catch (Exception ex)
         {
@@ -669,7 +670,7 @@ internal partial class AsposePstWriter : PSTWriter.PSTWriter
 
     /// <summary>
     /// Adds plain and HTML views built from the current body; the content argument is not read.
-    /// Both views are disposed in finally once added.
+    /// Added views are released with the message; finally disposes only a view not added.
     /// </summary>
     [MethodImpl(MethodImplOptions.NoInlining)]
     public void AddAlternateViews(ref MailMessage message, string content)
@@ -682,7 +683,9 @@ internal partial class AsposePstWriter : PSTWriter.PSTWriter
             plainView = AlternateView.CreateAlternateViewFromString(message.Body, null, "text/plain");
             htmlView = AlternateView.CreateAlternateViewFromString(message.Body, null, "text/html");
             message.AlternateViews.Add(plainView);
+            plainView = null;
             message.AlternateViews.Add(htmlView);
+            htmlView = null;
         }
         catch (Exception ex)
         {

@@ -56,6 +56,8 @@ internal partial class AsposePstWriter : PSTWriter.PSTWriter
 
             if (!string.IsNullOrEmpty(p_strSourceFolderPath))
             {
+                // The walk starts at the root folder of the current storage.
+                objNewFolderInfo = SinglePartStore.Storage.RootFolder;
                 if (objNewFolderInfo != null)
                 {
                     // The order of the replacements matters: "%25" is decoded last, so "%255C"
@@ -122,7 +124,6 @@ internal partial class AsposePstWriter : PSTWriter.PSTWriter
         finally
         {
             objNewFolderInfo = null;
-            objFolderInfoWhereToCreateSubFolder = null;
         }
 
         return objFolderInfoWhereToCreateSubFolder;
@@ -209,7 +210,7 @@ internal partial class AsposePstWriter : PSTWriter.PSTWriter
 
         try
         {
-            Aspose.Email.Storage.Pst.FolderInfo outputFolder = null;
+            Aspose.Email.Storage.Pst.FolderInfo outputFolder = createAsposeFolder(FolderPath, folderType, SinglePartStore.Storage);
 
             try
             {
@@ -342,6 +343,7 @@ internal partial class AsposePstWriter : PSTWriter.PSTWriter
                 }
             }
 
+            newFolder = createAsposeFolder(p_strFolderPath, p_folderType, SinglePartStore.Storage);
             if (p_objAppointmentItem != null && newFolder != null)
             {
                 strContainerClass = newFolder.ContainerClass;
@@ -563,7 +565,7 @@ internal partial class AsposePstWriter : PSTWriter.PSTWriter
                     // recurrence.
                     if (!p_objAppointmentItem.IsRecurring)
                     {
-                        if ((p_objAppointmentItem.Start != DateTime.MinValue) && (p_objAppointmentItem.End != DateTime.MaxValue))
+                        if ((p_objAppointmentItem.Start != DateTime.MinValue) && (p_objAppointmentItem.Start != DateTime.MaxValue))
                         {
                             MapiCalendarItem.StartDate = p_objAppointmentItem.Start;
                         }
@@ -579,7 +581,7 @@ internal partial class AsposePstWriter : PSTWriter.PSTWriter
 
                         // Attachments with byte content are added directly. Embedded items without
                         // bytes are written to a file, read back and deleted. Each attachment that
-                        // fails is skipped on its own.
+                        // fails is logged, its file removed, and skipped on its own.
                         foreach (TORTEZA.SysMessagingItems.Attachment file in p_objAppointmentItem.Attachments)
                         {
                             try
@@ -594,7 +596,12 @@ internal partial class AsposePstWriter : PSTWriter.PSTWriter
                                     File.Delete(strIndexPath);
                                 }
                             }
-                            catch { }
+                            catch (Exception ex)
+                            {
+                                ErrorLogger.LogError("ASPOSEWriter", "saveAppoinmentToPST", ex);
+                                if (File.Exists(strIndexPath))
+                                    File.Delete(strIndexPath);
+                            }
                         }
                     }
                     // When the declared format gave no body, the first non-empty one is used, in

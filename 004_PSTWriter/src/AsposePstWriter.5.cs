@@ -376,7 +376,7 @@ partial class AsposePstWriter : PSTWriter.PSTWriter
                     // built above, so the dates are set here only for single items.
                     if (!p_AppointmentObj.IsRecurring || p_AppointmentObj.RecurrenceObject == null)
                     {
-                        if (p_AppointmentObj.Start != DateTime.MinValue && p_AppointmentObj.End != DateTime.MaxValue)
+                        if (p_AppointmentObj.Start != DateTime.MinValue && p_AppointmentObj.Start != DateTime.MaxValue)
                         {
 
                             calenderObj.StartDate = p_AppointmentObj.Start;
@@ -417,7 +417,7 @@ partial class AsposePstWriter : PSTWriter.PSTWriter
                         // and through a known property.
                         Aspose.Email.Mapi.MapiProperty prop1In = new Aspose.Email.Mapi.MapiProperty(0x80A80003L, BitConverter.GetBytes(p_AppointmentObj.MeetingStatus));
                         calenderObj.SetProperty(prop1In);
-                        calenderObj.SetProperty(Aspose.Email.Mapi.KnownPropertyList.ResponseStatus, p_AppointmentObj.MeetingStatus);
+                        calenderObj.SetProperty(Aspose.Email.Mapi.KnownPropertyList.CalendarMeetingStatus, p_AppointmentObj.MeetingStatus);
 
                     }
                     catch (Exception exception) { ErrorLogger.LogError("ASPOSEWriter", "saveAppoinmentToPST",exception); }
@@ -449,6 +449,8 @@ partial class AsposePstWriter : PSTWriter.PSTWriter
                                         byte[] file = File.ReadAllBytes(item.Attachment_Path);
                                            calenderObj.Attachments.Add(item.FileName, file);
                                     }
+                                    else
+                                        continue;
                                 }
                                 if (creationTime != DateTime.MinValue && creationTime != DateTime.MaxValue)
                                 {
@@ -457,9 +459,8 @@ partial class AsposePstWriter : PSTWriter.PSTWriter
                                     byte[] _date = ToFileTimeBytes(creationTime);
                                     Aspose.Email.Mapi.MapiProperty prop1 = new Aspose.Email.Mapi.MapiProperty(Aspose.Email.Mapi.MapiPropertyTag.PR_CREATION_TIME, _date);
                                     // These timestamps go on the attachment that was added last.
-                                    // If neither source added an attachment, they land on an
-                                    // earlier attachment, or the indexer throws and the error is
-                                    // logged.
+                                    // An item with neither content nor path was skipped above,
+                                    // so they never land on an earlier attachment.
                                     calenderObj.Attachments[calenderObj.Attachments.Count - 1].SetProperty(prop1);
                                 }
                                 if (modificationTime != DateTime.MinValue && modificationTime != DateTime.MaxValue)

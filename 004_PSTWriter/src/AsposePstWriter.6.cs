@@ -44,9 +44,11 @@ internal partial class AsposePstWriter : PSTWriter.PSTWriter
         MailAddressCollection objRecipientCollectionAspose = new MailAddressCollection();
 
         PersonalStorage objPStore = null;
+        bool isSaved = true;
 
         try
         {
+            objFolder = createAsposeFolder(p_FolderPath, p_FolderType, SinglePartStore.Storage);
             if (p_AppointmentObj != null && objFolder != null)
             {
                 // A start or end equal to DateTime.MinValue or DateTime.MaxValue is treated as
@@ -155,13 +157,14 @@ internal partial class AsposePstWriter : PSTWriter.PSTWriter
                     objAppointmentAspose.Summary = p_AppointmentObj.Subject;
                     try
                     {
-                        // A non-empty subject is used as the temporary file name exactly as it
-                        // stands, with no extension, relative to the working directory. Only an
-                        // empty or null subject gets "No Subject.ics".
+                        // The temporary file is named after the subject, with characters that
+                        // are invalid in a file name replaced by '_' and ".ics" added, and is
+                        // kept in the temp folder. An empty or null subject gets "No Subject.ics".
                         if (string.IsNullOrEmpty(p_AppointmentObj.Subject))
                             strPath = "No Subject.ics";
                         else
-                            strPath = p_AppointmentObj.Subject;
+                            strPath = string.Join("_", p_AppointmentObj.Subject.Split(Path.GetInvalidFileNameChars())) + ".ics";
+                        strPath = Path.Combine(TempFolderPath, strPath);
 
                         // The appointment goes out as ICS and is loaded back so that
                         // RequestApointment can supply an alternate view.
@@ -198,13 +201,15 @@ internal partial class AsposePstWriter : PSTWriter.PSTWriter
                             }
                         }
 
-                        // Any exception from the save, reload, convert or add steps is swallowed
-                        // here. The temporary file is still deleted below, and the method still
-                        // returns true.
+                        // Any exception from the save, reload, convert or add steps is logged
+                        // here. The temporary file is still deleted below, and the method
+                        // returns false.
                         objFolder.AddMessage(objMapiMsg);
                     }
                     catch (Exception exc)
                     {
+                        ErrorLogger.LogError("ASPOSEWriter", "saveAppoinmentToPST", exc);
+                        isSaved = false;
                     }
                     try
                     {
@@ -227,7 +232,7 @@ internal partial class AsposePstWriter : PSTWriter.PSTWriter
             ErrorLogger.LogError("ASPOSEWriter", "saveAppoinmentToPST", exc);
             return false;
         }
-        return true;
+        return isSaved;
     }
 
     /// <summary>
@@ -268,13 +273,13 @@ internal partial class AsposePstWriter : PSTWriter.PSTWriter
         {
             TORTEZA.SysMessagingItems.Yearly objYearly = p_AppointmentObj.RecurrenceObject.YearlyRecurrence;
 
-            // Start day and month come from RecurrenceStartDate. The ordinal week comes from
-            // WeekEnum.
+            // The start day is the weekday of RecurrenceStartDate and the month its month. The
+            // ordinal week comes from WeekEnum.
             YearlyRecurrencePattern objRecYear = new YearlyRecurrencePattern();
             objRecYear.EndDate = p_AppointmentObj.RecurrenceObject.RecurrenceEndDate;
             objRecYear.Interval = objYearly.Interval;
             objRecYear.Occurs = objYearly.Occurrence;
-            objRecYear.StartDay = (CalendarDay)p_AppointmentObj.RecurrenceObject.RecurrenceStartDate.Day;
+            objRecYear.StartDay = (CalendarDay)Enum.Parse(typeof(CalendarDay), p_AppointmentObj.RecurrenceObject.RecurrenceStartDate.DayOfWeek.ToString());
             objRecYear.StartMonth = (CalendarMonth)p_AppointmentObj.RecurrenceObject.RecurrenceStartDate.Month;
             objRecYear.StartOffset = objYearly.WeekDaysInNumber;
             switch (objYearly.WeekEnum)
@@ -318,24 +323,27 @@ internal partial class AsposePstWriter : PSTWriter.PSTWriter
             objRecMonth.EndDate = p_AppointmentObj.RecurrenceObject.RecurrenceEndDate;
             objRecMonth.Interval = objMonthly.Interval;
             objRecMonth.Occurs = objMonthly.Occurrence;
-            objRecMonth.StartDay = (CalendarDay)p_AppointmentObj.RecurrenceObject.RecurrenceStartDate.Day;
+            objRecMonth.StartDay = (CalendarDay)Enum.Parse(typeof(CalendarDay), p_AppointmentObj.RecurrenceObject.RecurrenceStartDate.DayOfWeek.ToString());
             objRecMonth.StartOffset = objMonthly.Week;
+            // The named weekday is the start day and Week its position in the month, so Week 2
+            // with "Tuesday" gives the second Tuesday.
+            objRecMonth.StartPosition = (DayPosition)objMonthly.Week;
             switch (objMonthly.Week_Day)
             {
                 case "Monday":
-                    objRecMonth.StartPosition = DayPosition.First;
+                    objRecMonth.StartDay = CalendarDay.Monday;
                     break;
                 case "Tuesday":
-                    objRecMonth.StartPosition = DayPosition.Second;
+                    objRecMonth.StartDay = CalendarDay.Tuesday;
                     break;
                 case "Wednesday":
-                    objRecMonth.StartPosition = DayPosition.Third;
+                    objRecMonth.StartDay = CalendarDay.Wednesday;
                     break;
                 case "Thursday":
-                    objRecMonth.StartPosition = DayPosition.Fourth;
+                    objRecMonth.StartDay = CalendarDay.Thursday;
                     break;
                 case "Friday":
-                    objRecMonth.StartPosition = DayPosition.Fifth;
+                    objRecMonth.StartDay = CalendarDay.Friday;
                     break;
                 // A Week_Day other than the five names above leaves the start position at None.
                 default:
@@ -393,7 +401,7 @@ internal partial class AsposePstWriter : PSTWriter.PSTWriter
                 }
             }
             objRecWeek.StartDays = objDays;
-            objRecWeek.WeekStart =(CalendarDay) p_AppointmentObj.RecurrenceObject.RecurrenceStartDate.Day;
+            objRecWeek.WeekStart =(CalendarDay)Enum.Parse(typeof(CalendarDay), p_AppointmentObj.RecurrenceObject.RecurrenceStartDate.DayOfWeek.ToString());
             p_objAppointment.Recurrence = objRecWeek;
         }
         catch (Exception exc)
@@ -415,7 +423,7 @@ internal partial class AsposePstWriter : PSTWriter.PSTWriter
             p_objAppointment.EndDate = p_AppointmentObj.ObjectRecurrence.RecurrenceEndDate;
             p_objAppointment.Period = (uint) objWeek.Interval;
             p_objAppointment.OccurrenceCount = (uint) objWeek.Occurrence;
-            p_objAppointment.WeekStartDay = (DayOfWeek)p_AppointmentObj.ObjectRecurrence.RecurrenceStartDate.Day;
+            p_objAppointment.WeekStartDay = p_AppointmentObj.ObjectRecurrence.RecurrenceStartDate.DayOfWeek;
         }
         catch (Exception exc)
         {

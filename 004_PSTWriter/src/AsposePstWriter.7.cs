@@ -16,8 +16,8 @@ internal partial class AsposePstWriter : PSTWriter.PSTWriter
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
     private bool saveContactItemToPST(TORTEZA.SysMessagingItems.ContactItem p_ContactItemObj, string p_FolderPath, TORTEZA.SysMessagingItems.FolderType p_FolderType, Aspose.Email.Storage.Pst.PersonalStorage object_PersonalStorge, TORTEZA.Writer.CreateParams p_objParams = null)
     {
-        // This object is the contact that gets stored. It is replaced when a VCard is imported,
-        // and it is cleared in the finally block whatever the outcome.
+        // This object is the contact that gets stored. It is replaced when a VCard is imported or
+        // a follow-up flag is set, and it is cleared in the finally block whatever the outcome.
         Aspose.Email.Mapi.MapiContact outlook_contact = new Aspose.Email.Mapi.MapiContact();
         string outputFile = null;
         string vcardPath = string.Empty;
@@ -336,7 +336,7 @@ internal partial class AsposePstWriter : PSTWriter.PSTWriter
                         outlook_contact.ElectronicAddresses.Email1.DisplayName = p_ContactItemObj.Email1DisplayName;
                         // set DefaultEmail DisplayName
                         outlook_contact.ElectronicAddresses.DefaultEmailAddress.DisplayName = p_ContactItemObj.Email1DisplayName;
-                        outlook_contact.ElectronicAddresses.DefaultEmailAddress.OriginalDisplayName = p_ContactItemObj.Email2DisplayName;
+                        outlook_contact.ElectronicAddresses.DefaultEmailAddress.OriginalDisplayName = p_ContactItemObj.Email1DisplayName;
                     }
                     if (!string.IsNullOrEmpty(p_ContactItemObj.Email2Address))
                         outlook_contact.ElectronicAddresses.Email2.EmailAddress = p_ContactItemObj.Email2Address;
@@ -421,10 +421,10 @@ internal partial class AsposePstWriter : PSTWriter.PSTWriter
                     if (!string.IsNullOrEmpty(p_ContactItemObj.Spouse))
                         outlook_contact.PersonalInfo.SpouseName = p_ContactItemObj.Spouse;
                     // Birthday
-                    if (!string.IsNullOrEmpty(p_ContactItemObj.Birthday.ToString()))
+                    if (p_ContactItemObj.Birthday != DateTime.MinValue)
                         outlook_contact.Events.Birthday = p_ContactItemObj.Birthday;
                     // Anniversary
-                    if (!string.IsNullOrEmpty(p_ContactItemObj.Anniversary.ToString()))
+                    if (p_ContactItemObj.Anniversary != DateTime.MinValue)
                         outlook_contact.Events.WeddingAnniversary = p_ContactItemObj.Anniversary;
                 }
                 catch (Exception exception)
@@ -456,8 +456,8 @@ internal partial class AsposePstWriter : PSTWriter.PSTWriter
                     {
                         foreach (TORTEZA.SysMessagingItems.Attachment attachmentObj in p_ContactItemObj.Attachments)
                         {
-                            // Each attachment has its own empty catch, so one bad attachment is
-                            // skipped silently and the loop moves on to the rest.
+                            // Each attachment has its own catch, so one bad attachment is logged,
+                            // its file removed, and the loop moves on to the rest.
                             try
                             {
                                 if (attachmentObj.AttachmentContactPhoto == true)
@@ -509,15 +509,18 @@ internal partial class AsposePstWriter : PSTWriter.PSTWriter
                                 {
                                     // An embedded mail with no bytes is first written to a file,
                                     // read back as bytes and then deleted. If the read fails, the
-                                    // delete is skipped and the file is left on disk.
+                                    // catch below deletes the file.
                                     outputFile = SaveEmbeddedMail(outputFile, attachmentObj);
                                     string fileNameWithExtension = Path.GetFileName(outputFile);
                                     outlook_contact.Attachments.Add(fileNameWithExtension, File.ReadAllBytes(outputFile));
                                     File.Delete(outputFile);
                                 }
                             }
-                            catch
+                            catch (Exception exception)
                             {
+                                ErrorLogger.LogError("ASPOSEWriter", "saveContactItemToPST", "Error while adding attachment due to :- " + exception.Message);
+                                if (File.Exists(outputFile))
+                                    File.Delete(outputFile);
                             }
                         }
                     }
@@ -561,8 +564,14 @@ internal partial class AsposePstWriter : PSTWriter.PSTWriter
                     }
 
                     // The follow-up options are applied to message, the copy read back from the
-                    // stream above.
+                    // stream above. A flagged contact is then stored as that copy, with the
+                    // categories set above.
                     Aspose.Email.Mapi.FollowUpManager.SetOptions(message, followupoptions);
+                    if (!string.IsNullOrEmpty(p_ContactItemObj.FlagRequest))
+                    {
+                        message.Categories = outlook_contact.Categories;
+                        outlook_contact = (Aspose.Email.Mapi.MapiContact)message.ToMapiMessageItem();
+                    }
                 }
                 catch { }
 

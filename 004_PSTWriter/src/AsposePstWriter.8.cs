@@ -20,6 +20,19 @@ using Aspose.Email.Mapi;
 
 partial class AsposePstWriter : PSTWriter.PSTWriter
 {
+    /// <summary>
+    /// The end type of a task's recurrence from its range: NoEndDate wins over EndAfter, and
+    /// otherwise the recurrence ends by its end date.
+    /// </summary>
+    private static MapiCalendarRecurrenceEndType GetTaskEndType(RecurrenceRange range)
+    {
+        if (range.NoEndDate)
+            return MapiCalendarRecurrenceEndType.NeverEnd;
+        if (range.EndAfter)
+            return MapiCalendarRecurrenceEndType.EndAfterNOccurrences;
+        return MapiCalendarRecurrenceEndType.EndAfterDate;
+    }
+
     [MethodImpl(MethodImplOptions.NoInlining)]
     private Boolean AddTaskItem(TaskItem taskItem, string folderPath, FolderType folderType, PersonalStorage personalStorage, CreateParams createParams = null)
     {
@@ -42,10 +55,10 @@ partial class AsposePstWriter : PSTWriter.PSTWriter
         }
 
 
-        // The four-argument constructor is used only when both subject and body exist. Otherwise
-        // the dates are applied later, in the start and due date block.
+        // The four-argument constructor is used only when both subject and body exist. The dates
+        // are applied later, in the start and due date block, which skips unset ones.
         if (!(string.IsNullOrEmpty(taskItem.Subject)) && !(string.IsNullOrEmpty(taskItem.Body)))
-            mapiTask = new MapiTask(taskItem.Subject, taskItem.Body, taskItem.StartDate, taskItem.DueDate);
+            mapiTask = new MapiTask(taskItem.Subject, taskItem.Body, DateTime.MinValue, DateTime.MinValue);
         else
             mapiTask = new MapiTask();
 
@@ -80,29 +93,29 @@ partial class AsposePstWriter : PSTWriter.PSTWriter
                 {
                     MapiCalendarRecurrencePattern recurrencePattern = null;
 
-                    // The switch is on RecurrenceType, and the same number is also cast to
-                    // EndType. Type 3, and any value not listed, leaves the pattern null, which
+                    // The switch is on RecurrenceType, and the end type comes from the range of
+                    // that kind. Type 3, and any value not listed, leaves the pattern null, which
                     // clears the recurrence.
                     switch (taskItem.RecurrenceType)
                     {
                         case 0:
                             recurrencePattern = new MapiCalendarDailyRecurrencePattern();
                             recurrencePattern.CalendarType = MapiCalendarRecurrenceCalendarType.Default;
-                            recurrencePattern.EndType = (MapiCalendarRecurrenceEndType)taskItem.RecurrenceType;
+                            recurrencePattern.EndType = GetTaskEndType(taskItem.ObjectRecurrence.DailyRecurrence);
                             recurrencePattern.PatternType = MapiCalendarRecurrencePatternType.Day;
 
                             break;
                         case 2:
                             recurrencePattern = new MapiCalendarMonthlyRecurrencePattern();
                             recurrencePattern.CalendarType = MapiCalendarRecurrenceCalendarType.Default;
-                            recurrencePattern.EndType = (MapiCalendarRecurrenceEndType)taskItem.RecurrenceType;
+                            recurrencePattern.EndType = GetTaskEndType(taskItem.ObjectRecurrence.MonthlyRecurrence);
                             recurrencePattern.PatternType = MapiCalendarRecurrencePatternType.Month;
 
                             break;
                         case 1:
                             MapiCalendarWeeklyRecurrencePattern weeklyPattern = new MapiCalendarWeeklyRecurrencePattern();
                             weeklyPattern.CalendarType = MapiCalendarRecurrenceCalendarType.Default;
-                            weeklyPattern.EndType = (MapiCalendarRecurrenceEndType)taskItem.RecurrenceType;
+                            weeklyPattern.EndType = GetTaskEndType(taskItem.ObjectRecurrence.WeeklyRecurrence);
                             weeklyPattern.PatternType = MapiCalendarRecurrencePatternType.Week;
                             // Weekly patterns also need day-of-week data taken from the item, so
                             // the pattern is passed by ref to be filled in before it is attached.
@@ -209,11 +222,10 @@ partial class AsposePstWriter : PSTWriter.PSTWriter
                     // format.
                     if (taskItem.StartDate.Date != DateTime.Parse("1/1/4500 12:00:00 AM").Date && taskItem.StartDate.Date != DateTime.MinValue && taskItem.StartDate.Date != DateTime.MaxValue)
                         mapiTask.StartDate = taskItem.StartDate.Date;
-                    else
+                    else if (taskItem.DueDate.Date != DateTime.Parse("1/1/4500 12:00:00 AM").Date && taskItem.DueDate.Date != DateTime.MaxValue && taskItem.DueDate.Date != DateTime.MinValue)
                     {
                         TimeSpan oneDay = new TimeSpan(24, 0, 0);
-                        // Subtracting from a MinValue due date throws. The empty catch then leaves
-                        // the start date untouched.
+                        // An unset due date leaves the start date untouched.
                         mapiTask.StartDate = taskItem.DueDate.Subtract(oneDay);
                     }
                 }
@@ -297,17 +309,19 @@ partial class AsposePstWriter : PSTWriter.PSTWriter
                             {
                                 // Embedded mails with no byte array are written to a temporary
                                 // .msg file, read back as bytes and then deleted. If any step
-                                // fails, that attachment is skipped and the file may stay in the
-                                // temp folder.
+                                // fails, that attachment is logged and skipped and its file is
+                                // deleted.
                                 attachmentPath = SaveEmbeddedMail(attachmentPath, attachment);
                                 string attachmentFileName = Path.GetFileName(attachmentPath);
                                 mapiTask.Attachments.Add(attachmentFileName, File.ReadAllBytes(attachmentPath));
                                 File.Delete(attachmentPath);
                             }
                         }
-                        catch
+                        catch (Exception attachmentException)
                         {
-
+                            ErrorLogger.LogError("ASPOSEWriter", "AddTaskItem", attachmentException);
+                            if (File.Exists(attachmentPath))
+                                File.Delete(attachmentPath);
                         }
                     }
                 }
@@ -340,10 +354,13 @@ partial class AsposePstWriter : PSTWriter.PSTWriter
 
             try
             {
-                // The History and Ownership read from the item are always overwritten here just
-                // before the add, so every stored task is an assigned task in the assigner's copy.
-                mapiTask.History = MapiTaskHistory.Assigned;
-                mapiTask.Users.Ownership = MapiTaskOwnership.AssignersCopy;
+                // A task assigned to someone is stored as the assigner's copy of an assigned task;
+                // any other task keeps the History and Ownership read from the item.
+                if (!string.IsNullOrEmpty(taskItem.To))
+                {
+                    mapiTask.History = MapiTaskHistory.Assigned;
+                    mapiTask.Users.Ownership = MapiTaskOwnership.AssignersCopy;
+                }
                 try
                 {
                     // The folder class is switched to the task class for the add and then put
@@ -526,9 +543,11 @@ partial class AsposePstWriter : PSTWriter.PSTWriter
                                 File.Delete(attachmentPath);
                             }
                         }
-                        catch
+                        catch (Exception attachmentException)
                         {
-
+                            ErrorLogger.LogError("ASPOSEWriter", "CreateJournals", attachmentException);
+                            if (File.Exists(attachmentPath))
+                                File.Delete(attachmentPath);
                         }
                     }
                 }

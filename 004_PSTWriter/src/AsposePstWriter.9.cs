@@ -813,9 +813,8 @@ internal partial class AsposePstWriter : PSTWriter.PSTWriter
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
     static AsposePstWriter()
     {
-        // A static constructor runs once, before the first use of the class. These static values
-        // are shared by every AsposePstWriter instance.
+        // A static constructor runs once, before the first use of the class. The static logger is
+        // shared by every AsposePstWriter instance.
         ErrorLogger = new ExceptionLogger("ASPOSEWriter");
-        MultiPartMode = false;
     }
 }

@@ -19,7 +19,7 @@ internal partial class AsposePstWriter : PSTWriter.PSTWriter
     public string TempFolderName = null;
     internal string TempFolderPath = null;
     public string OriginalPstPath = null;
-    internal static bool MultiPartMode;
+    internal bool MultiPartMode;
     internal string ExportId = string.Empty;
     internal string OutputDirectory = string.Empty;
     internal Dictionary<string, string> FileNameMap = null;
@@ -358,10 +358,10 @@ internal partial class AsposePstWriter : PSTWriter.PSTWriter
     }
 
     /// <summary>
-    /// The "Attach" folder beside the current file is deleted first. Storages are disposed before
-    /// paths are cleared, and the multi-part CSV is written last, because it reads each task's
-    /// final FilePath. ErrorLogger is nulled here, so a later exception in this catch would throw
-    /// on a null logger.
+    /// The "Attach" folder beside the current file is deleted first; a failed delete is logged and
+    /// the release goes on. Storages are disposed before paths are cleared, and the multi-part CSV
+    /// is written last, because it reads each task's final FilePath. ErrorLogger is nulled here,
+    /// so a later exception in this catch would throw on a null logger.
     /// </summary>
     public override void Release()
     {
@@ -373,7 +373,14 @@ internal partial class AsposePstWriter : PSTWriter.PSTWriter
             attachmentDirectory = attachmentDirectory + Path.DirectorySeparatorChar.ToString() + "Attach";
             if (Directory.Exists(attachmentDirectory))
             {
-                Directory.Delete(attachmentDirectory, true);
+                try
+                {
+                    Directory.Delete(attachmentDirectory, true);
+                }
+                catch (Exception ex)
+                {
+                    ErrorLogger.LogError("ASPOSEWriter", methodName, ex);
+                }
             }
             ClearAllPersonalStorage();
             OriginalPstPath = null;
@@ -472,7 +479,7 @@ internal partial class AsposePstWriter : PSTWriter.PSTWriter
 
     /// <summary>
     /// Rotates one task's file once it reaches the limit. The new path and storage replace the
-    /// task's fields through the ref parameter. The old storage is not disposed here.
+    /// task's fields through the ref parameter. The old storage is disposed once replaced.
     /// </summary>
     private bool SplitPSTIfMaxSizeExceeded(ref ExportJobs.ExportTask objectData)
     {
@@ -495,8 +502,11 @@ internal partial class AsposePstWriter : PSTWriter.PSTWriter
             {
                 try
                 {
+                    PersonalStorage oldStorage = objectData.Storage;
                     newPath = splitNewPST(objectData.FilePath, out objectData.Storage);
                     objectData.FilePath = newPath;
+                    if (oldStorage != null)
+                        oldStorage.Dispose();
                     split = true;
                 }
                 catch (Exception ex)
@@ -513,8 +523,8 @@ internal partial class AsposePstWriter : PSTWriter.PSTWriter
     }
 
     /// <summary>
-    /// Older variant that works on CurrentPstPath. The new storage it creates is never kept or
-    /// disposed. A missing file skips the check.
+    /// Older variant that works on CurrentPstPath. The new storage it creates is not kept and is
+    /// disposed at once. A missing file skips the check.
     /// </summary>
     private void SplitPSTIfMaxSizeExceeded()
     {
@@ -536,6 +546,8 @@ internal partial class AsposePstWriter : PSTWriter.PSTWriter
                 try
                 {
                     CurrentPstPath = splitNewPST(CurrentPstPath, out storage);
+                    if (storage != null)
+                        storage.Dispose();
                 }
                 catch (Exception ex)
                 {

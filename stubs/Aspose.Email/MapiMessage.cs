@@ -430,13 +430,18 @@ namespace Aspose.Email.Mapi
         }
 
         /// <summary>
-        /// The typed item: a stored calendar, contact, task, journal or list as it was saved; the
-        /// calendar of a meeting request with this message's fields; else this message.
+        /// The typed item: a stored calendar, contact, task, journal or list as it was saved, with
+        /// what was set on this message since; the calendar of a meeting request with this
+        /// message's fields; else this message.
         /// </summary>
         public IMapiMessageItem ToMapiMessageItem()
         {
             if (record != null)
-                return (IMapiMessageItem)ItemRecord.Create(record);
+            {
+                var item = (MapiMessageItemBase)ItemRecord.Create(record);
+                ItemRecord.CopyBase(this, item);
+                return item;
+            }
             if (calendar == null)
                 return this;
             ItemRecord.CopyBase(this, calendar);

@@ -85,9 +85,9 @@ namespace PSTWriter
             else if (_objDaily.EndBy == true)
             {
                 _objDailyAspose.EndType = MapiCalendarRecurrenceEndType.EndAfterDate;
-                // The end-by date is taken from the appointment's End, not from a separate
-                // recurrence end date.
-                _objDailyAspose.EndDate = p_AppointmentObj.End;
+                // The end-by date is the recurrence end date at the time of day of End, not the
+                // End of the first occurrence.
+                _objDailyAspose.EndDate = p_AppointmentObj.RecurrenceObject.RecurrenceEndDate.Date + p_AppointmentObj.End.TimeOfDay;
             }
             // Set the Start Date time.
             _objDailyAspose.StartDate = p_AppointmentObj.Start;
@@ -103,8 +103,9 @@ namespace PSTWriter
             MapiCalendarEventRecurrence _objEventRecurrence =
                 new MapiCalendarEventRecurrence();
             _objEventRecurrence.RecurrencePattern = _objDailyAspose;
-            // The clip range uses the same appointment Start and End as the pattern.
-            _objEventRecurrence.ClipEnd = p_AppointmentObj.End;
+            // The clip range ends on the end-by date; a series without one is left open
+            // (31 August 4500 11:59 PM, the MAPI value for no end).
+            _objEventRecurrence.ClipEnd = _objDailyAspose.EndType == MapiCalendarRecurrenceEndType.EndAfterDate ? _objDailyAspose.EndDate : new DateTime(4500, 8, 31, 23, 59, 0);
             _objEventRecurrence.ClipStart = p_AppointmentObj.Start;
             f_MapiCalendarObj.Recurrence = _objEventRecurrence;
         }

@@ -359,7 +359,7 @@ namespace PSTWriter
                         try
                         {
                             if (p_sysEmail.Importance >= 0 && p_sysEmail.Importance <= 2)
-                                mailMessage.Priority = Aspose.Email.MailPriority.High;
+                                mailMessage.Priority = p_sysEmail.Importance == 0 ? Aspose.Email.MailPriority.Low : p_sysEmail.Importance == 1 ? Aspose.Email.MailPriority.Normal : Aspose.Email.MailPriority.High;
                         }
                         catch (Exception ex)
                         {
@@ -421,6 +421,9 @@ namespace PSTWriter
                                             if (!string.IsNullOrEmpty(p_attachment.Attachment_Path))
                                                 mailAttachment = new Aspose.Email.Attachment(p_attachment.Attachment_Path);
                                             mailMessage.AddAttachment(mailAttachment);
+                                            // The message owns the added attachment now and
+                                            // releases it when it is disposed.
+                                            mailAttachment = null;
                                         }
                                     }
                                     catch (Exception ex)
@@ -483,7 +486,7 @@ namespace PSTWriter
                         try
                         {
                             if (p_sysEmail.UnRead)
-                                sourceMessage.SetMessageFlags(sourceMessage.Flags & MapiMessageFlags.MSGFLAG_READ);
+                                sourceMessage.SetMessageFlags(sourceMessage.Flags & ~MapiMessageFlags.MSGFLAG_READ);
                         }
                         catch (Exception ex)
                         {
@@ -503,6 +506,9 @@ namespace PSTWriter
                         }
                         addByPropertyTag(ref sourceMessage, p_sysEmail, false);
 
+                        // As for a loaded file, the item is stored as sent or received, not as a
+                        // draft.
+                        sourceMessage.SetMessageFlags(sourceMessage.Flags & ~MapiMessageFlags.MSGFLAG_UNSENT);
                         inputFolderInfoSplit.AddMessage(sourceMessage);
                         flagStatus = true;
                     }
@@ -656,12 +662,14 @@ namespace PSTWriter
             }
             string[] DestinationPath = destination_folderPath.Split('\\');
             int count = DestinationPath.Length - 1;
+            int index = 0;
             foreach (string d in DestinationPath)
             {
                 #region CODE
-                // The last segment is appended without a trailing backslash, so the folder path
-                // does not end in a separator.
-                if (d == DestinationPath[count])
+                // The last segment, found by its position, is appended without a trailing
+                // backslash, so the folder path does not end in a separator. A .pst segment that
+                // comes last is renamed below like any other, also without the backslash.
+                if (index++ == count && (d.Length == 0 || !d.Equals(p_strPSTFileName)))
                 {
                     DestinationFolderPath = DestinationFolderPath + d;
                 }
@@ -672,7 +680,7 @@ namespace PSTWriter
                         // The path segment holding ".pst" is replaced by pst_fileName + ".pst".
                         // For example, "D:\a\old.pst\Inbox" with "new" gives folder
                         // "D:\a\new.pst\Inbox" and file "D:\a\new.pst".
-                        DestinationFolderPath = DestinationFolderPath + pst_fileName + ".pst" + "\\";
+                        DestinationFolderPath = DestinationFolderPath + pst_fileName + ".pst" + (index <= count ? "\\" : string.Empty);
                         DestinationFilePath = DestinationFolderPath.TrimEnd('\\');
                     }
                     else

@@ -37,10 +37,10 @@ namespace PSTWriter
                 string strCheckFromAddress = p_Objmailmessage.From.DisplayName;
                 if (strCheckFromAddress.Contains(strtest))
                 {
-                    string strFromAdd = p_Objmailmessage.From.DisplayName.Substring(11, (p_Objmailmessage.From.DisplayName.Length) - 11);
-                    // Quotes are stripped and the text trimmed so the decoder sees only the
-                    // encoded payload.
-                    string strDisplayFromAddress = strFromAdd.Replace("\"", string.Empty).Trim();
+                    string strFromAdd = p_Objmailmessage.From.DisplayName.Substring(strCheckFromAddress.IndexOf(strtest) + strtest.Length);
+                    // Quotes and the closing "?=" are stripped and the text trimmed so the
+                    // decoder sees only the encoded payload.
+                    string strDisplayFromAddress = strFromAdd.Replace("\"", string.Empty).Replace("?=", string.Empty).Trim();
                     string underscoreFormult = Decode(strDisplayFromAddress, "utf-8");
                     p_Objmailmessage.From.DisplayName = underscoreFormult;
                     try
@@ -134,7 +134,7 @@ namespace PSTWriter
 
                         strs = null;
                     }
-                    else if (!String.IsNullOrEmpty(p_Mail.ReplyTo))
+                    if (!String.IsNullOrEmpty(p_Mail.ReplyTo))
                     {
                         if ((p_Mail.ReplyTo.Contains(";")) || (p_Mail.ReplyTo.Contains(",")))
                         {
@@ -159,12 +159,13 @@ namespace PSTWriter
                                 {
                                     if (!String.IsNullOrEmpty(st))
                                     {
-                                        // Spaces are removed only to test whether anything is
-                                        // left. The untrimmed entry is what gets added.
+                                        // Spaces are removed only to test whether anything but
+                                        // a lone bracket is left. The untrimmed entry is what
+                                        // gets added.
                                         string strChkString = st.Replace(" ", string.Empty);
-                                        if (!String.IsNullOrEmpty(strChkString))
+                                        if (!String.IsNullOrEmpty(strChkString) && strChkString != ">" && strChkString != "<")
                                         {
-                                            if (!st.Contains("@") && (strChkString != ">" || strChkString != "<"))
+                                            if (!st.Contains("@"))
                                             {
 
                                                 p_Objmailmessage.ReplyToList.Add(new MailAddress(st, GetDisplayNameFromCNValues(st, p_Mail), true));
@@ -393,7 +394,7 @@ namespace PSTWriter
                                     LinkedResource lrAtt = p_Objmailmessage.LinkedResources[k];
                                     if (objGenAttachment.FileName.Equals(lrAtt.ContentType.Name))
                                     {
-                                        p_Objmailmessage.LinkedResources[k].ContentId = lrAtt.ContentId;
+                                        p_Objmailmessage.LinkedResources[k].ContentId = objGenAttachment.ContentID;
                                         break;
                                     }
                                 }

@@ -142,13 +142,12 @@ namespace PSTWriter
                         }
 
                         // Deferred delivery and expiry are skipped for mail loaded from EML. When
-                        // written, they are stored as UTF-16 text from DateTime.ToString(), so the
-                        // text follows the current culture.
+                        // written, they are stored as file times, like the other dates.
                         if (!IsLoadEml)
                         {
                             if ((p_sysEmail.DeferredDeliveryTime != DateTime.MinValue) && (p_sysEmail.DeferredDeliveryTime != DateTime.MaxValue))
                             {
-                                mapiProperty = new MapiProperty(MapiPropertyTag.PR_DEFERRED_DELIVERY_TIME, Encoding.Unicode.GetBytes(p_sysEmail.DeferredDeliveryTime.ToString()));
+                                mapiProperty = new MapiProperty(MapiPropertyTag.PR_DEFERRED_DELIVERY_TIME, convertDateTime(p_sysEmail.DeferredDeliveryTime));
                                 p_Messageobj.SetProperty(mapiProperty);
                                 mapiProperty = null;
                             }
@@ -165,7 +164,7 @@ namespace PSTWriter
                         {
                             if ((p_sysEmail.ExpiryTime != DateTime.MinValue) && (p_sysEmail.ExpiryTime != DateTime.MaxValue))
                             {
-                                mapiProperty = new MapiProperty(MapiPropertyTag.PR_EXPIRY_TIME, Encoding.Unicode.GetBytes(p_sysEmail.ExpiryTime.ToString()));
+                                mapiProperty = new MapiProperty(MapiPropertyTag.PR_EXPIRY_TIME, convertDateTime(p_sysEmail.ExpiryTime));
                                 p_Messageobj.SetProperty(mapiProperty);
                                 mapiProperty = null;
                             }
@@ -466,7 +465,8 @@ namespace PSTWriter
 
                         // The counter pairs the Nth stored attachment with the Nth source
                         // attachment. This relies on both lists holding the same attachments in
-                        // the same order.
+                        // the same order; stored attachments past the end of the source list are
+                        // left as they are.
                         foreach (MapiAttachment mapiAttachment in p_Messageobj.Attachments)
                         {
                             PidTagPropertyDescriptor propertyDesc = PropertyDescriptor.GetInstance(924057603);
@@ -475,7 +475,7 @@ namespace PSTWriter
                             // copied.
                             mapiAttachment.SetProperty(propertyDesc, 0);//&H373A0003;
 
-                            if (p_sysEmail == null || p_sysEmail.Attachments == null || p_sysEmail.Attachments.Count < 0)
+                            if (p_sysEmail == null || p_sysEmail.Attachments == null || p_sysEmail.Attachments.Count <= counter)
                             {
                                 continue;
                             }
@@ -560,6 +560,8 @@ namespace PSTWriter
                     mailInlineResource = new LinkedResource(f_objAttach.Attachment_Path);
                     mailInlineResource.ContentId = f_objAttach.ContentID;
                     f_ObjMailMessage.LinkedResources.Add(mailInlineResource);
+                    // The message owns the added resource now, so it is not disposed here.
+                    mailInlineResource = null;
                 }
                 catch (Exception ex)
                 {
@@ -674,6 +676,9 @@ namespace PSTWriter
                     htmlView = AlternateView.CreateAlternateViewFromString(p_ObjMailMessage.Body, null, "text/html");
                     p_ObjMailMessage.AlternateViews.Add(plainView);
                     p_ObjMailMessage.AlternateViews.Add(htmlView);
+                    // The message owns the added views now, so they are not disposed here.
+                    plainView = null;
+                    htmlView = null;
                 }
                 catch (Exception ex)
                 {

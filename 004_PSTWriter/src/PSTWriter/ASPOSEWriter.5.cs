@@ -31,10 +31,10 @@ namespace PSTWriter
 
         
         /// <summary>
-        /// Static, so the flag is shared by every writer instance. When it is true, an appointment
-        /// save first goes through MultiExportProcess before the PST steps.
+        /// Each writer keeps its own flag. When it is true, an appointment save first goes through
+        /// MultiExportProcess before the PST steps.
         /// </summary>
-        internal static bool m_isMultipartExport = false;
+        internal bool m_isMultipartExport = false;
         #endregion variable
         /// <summary>
         /// Walks the source path one segment at a time and creates each non-empty segment as a
@@ -53,6 +53,7 @@ namespace PSTWriter
 
             try
             {
+                objRootFolderInfo = _objectMetadata_SingleThread._object_Personalstorage.RootFolder;
                 if (!string.IsNullOrEmpty(p_strSourceFolderPath))
                 {
                     // Splitting uses Path.DirectorySeparatorChar, which is '\' on Windows, so only
@@ -147,6 +148,7 @@ namespace PSTWriter
 
             try
             {
+                objRootFolderInfo = _objectMetadata_SingleThread._object_Personalstorage.RootFolder;
                 if (!string.IsNullOrEmpty(p_strSourceFolderPath))
                 {
                     sourceFolderList = p_strSourceFolderPath.Split(Path.DirectorySeparatorChar);
@@ -221,7 +223,6 @@ namespace PSTWriter
             finally
             {
                 objRootFolderInfo = null;
-                objFolderInfo = null;
             }
             return objFolderInfo;
             #endregion createSubFolder
@@ -322,6 +323,7 @@ namespace PSTWriter
 
                 try
                 {
+                    parent = createAsposeFolder(FolderPath, folderType, _objectMetadata_SingleThread._object_Personalstorage);
                     if (parent != null)
                         inboxContainerClass = parent.ContainerClass;
                 }
@@ -463,6 +465,7 @@ namespace PSTWriter
                     }
                 }
                 #region Add To PST
+                inbox = createAsposeFolder(p_FolderPath, p_FolderType, _objectMetadata_SingleThread._object_Personalstorage);
                 if (p_AppointmentObj != null && inbox != null)
                 {
                     containerClass = inbox.ContainerClass;
@@ -672,7 +675,7 @@ namespace PSTWriter
                         // MaxValue are left out so that a placeholder date is not written.
                         if (p_AppointmentObj.IsRecurring == false)
                         {
-                            if (p_AppointmentObj.Start != DateTime.MinValue && p_AppointmentObj.End != DateTime.MaxValue)
+                            if (p_AppointmentObj.Start != DateTime.MinValue && p_AppointmentObj.Start != DateTime.MaxValue)
                             {
                                 mapiMessage.StartDate = p_AppointmentObj.Start;
                             }
@@ -763,12 +766,13 @@ namespace PSTWriter
         {
             DestinationTimeZoneInfo = TZConvert.GetTimeZoneInfo(sourceTimeZone);
 
-            // All three biases stay zero; only the transition rules come from the caller.
+            // The biases come from the resolved zone (minutes to add to local time for UTC, and
+            // its daylight delta); the transition rules come from the caller.
             mapiCalendarTimeZoneInfo = new MapiCalendarTimeZoneInfo()
             {
-                Bias = 0,
+                Bias = -(int)DestinationTimeZoneInfo.BaseUtcOffset.TotalMinutes,
                 StandardBias = 0,
-                DaylightBias = 0,
+                DaylightBias = -(int)DestinationTimeZoneInfo.GetAdjustmentRules().Select(r => r.DaylightDelta.TotalMinutes).LastOrDefault(),
                 DaylightDate = daylightTransitionTime,
                 StandardDate = standardTransitionTime,
                 Year = 2015,

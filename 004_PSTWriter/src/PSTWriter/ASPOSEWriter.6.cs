@@ -82,8 +82,10 @@ namespace PSTWriter
                                 // date from the recurrence start date. The original value is kept
                                 // in dtStarAppointment. Example: Start 2:30 PM on a later
                                 // occurrence with a recurrence start of the 3rd becomes 2:30 PM on
-                                // the 3rd. This mutates the caller's item.
-                                p_AppointmentObj.Start = new DateTime(p_AppointmentObj.RecurrenceObject.RecurrenceStartDate.Year, p_AppointmentObj.RecurrenceObject.RecurrenceStartDate.Month, p_AppointmentObj.RecurrenceObject.RecurrenceStartDate.Day, p_AppointmentObj.Start.Hour, p_AppointmentObj.Start.Minute, p_AppointmentObj.Start.Second);
+                                // the 3rd. This mutates the caller's item. Without a recurrence start
+                                // date, Start is kept.
+                                if (p_AppointmentObj.RecurrenceObject.RecurrenceStartDate != DateTime.MinValue)
+                                    p_AppointmentObj.Start = new DateTime(p_AppointmentObj.RecurrenceObject.RecurrenceStartDate.Year, p_AppointmentObj.RecurrenceObject.RecurrenceStartDate.Month, p_AppointmentObj.RecurrenceObject.RecurrenceStartDate.Day, p_AppointmentObj.Start.Hour, p_AppointmentObj.Start.Minute, p_AppointmentObj.Start.Second);
 
                             }
 
@@ -92,8 +94,9 @@ namespace PSTWriter
                                 dtEndAppointment = p_AppointmentObj.End;
                                 // End takes the recurrence end date and keeps End's own time of
                                 // day, so End can fall many days after Start. This also changes
-                                // the caller's object.
-                                p_AppointmentObj.End = new DateTime(p_AppointmentObj.RecurrenceObject.RecurrenceEndDate.Year, p_AppointmentObj.RecurrenceObject.RecurrenceEndDate.Month, p_AppointmentObj.RecurrenceObject.RecurrenceEndDate.Day, p_AppointmentObj.End.Hour, p_AppointmentObj.End.Minute, p_AppointmentObj.End.Second);
+                                // the caller's object. Without a recurrence end date, End is kept.
+                                if (p_AppointmentObj.RecurrenceObject.RecurrenceEndDate != DateTime.MinValue)
+                                    p_AppointmentObj.End = new DateTime(p_AppointmentObj.RecurrenceObject.RecurrenceEndDate.Year, p_AppointmentObj.RecurrenceObject.RecurrenceEndDate.Month, p_AppointmentObj.RecurrenceObject.RecurrenceEndDate.Day, p_AppointmentObj.End.Hour, p_AppointmentObj.End.Minute, p_AppointmentObj.End.Second);
 
                             }
                             #endregion
@@ -513,7 +516,7 @@ namespace PSTWriter
                         // Recurring items rely on the recurrence written by SetReccurance.
                         if (!p_AppointmentObj.IsRecurring || p_AppointmentObj.RecurrenceObject == null)
                         {
-                            if (p_AppointmentObj.Start != DateTime.MinValue && p_AppointmentObj.End != DateTime.MaxValue)
+                            if (p_AppointmentObj.Start != DateTime.MinValue && p_AppointmentObj.Start != DateTime.MaxValue)
                             {
                                 objAppointment.StartDate = p_AppointmentObj.Start;
                             }
@@ -554,9 +557,9 @@ namespace PSTWriter
                         {
                             MapiProperty meetingStatusProperty = new Aspose.Email.Mapi.MapiProperty(0x80A80003L, BitConverter.GetBytes(p_AppointmentObj.MeetingStatus));
                             objAppointment.SetProperty(meetingStatusProperty);
-                            // This writes MeetingStatus into ResponseStatus after the value set
-                            // above, so the later write is what remains stored.
-                            objAppointment.SetProperty(Aspose.Email.Mapi.KnownPropertyList.ResponseStatus, p_AppointmentObj.MeetingStatus);
+                            // MeetingStatus goes to the meeting status property; the response
+                            // status set above stays as it is.
+                            objAppointment.SetProperty(Aspose.Email.Mapi.KnownPropertyList.CalendarMeetingStatus, p_AppointmentObj.MeetingStatus);
                         }
                         catch (Exception ex)
                         {

@@ -49,6 +49,7 @@ namespace PSTWriter
             {
                 if (p_AppointmentObj != null)
                 {
+                    objFolderOpen = createAsposeFolder(p_FolderPath, p_FolderType, _objectMetadata_SingleThread._object_Personalstorage);
                     if (objFolderOpen != null)
                     {
                         if (p_AppointmentObj.Start != DateTime.MaxValue && p_AppointmentObj.Start != DateTime.MinValue)
@@ -154,14 +155,13 @@ namespace PSTWriter
                             try
                             {
                                 if(string.IsNullOrEmpty( p_AppointmentObj.Subject))
-                                    strMessage =  "No Subject.ics";
+                                    strMessage = Path.Combine(m_tempStoragePath, "No Subject.ics");
                                 else
-                                    strMessage =p_AppointmentObj.Subject;
-                                // The subject is used unchanged as the temporary file name in the
-                                // current working directory. No ".ics" extension is added, and "No
-                                // Subject.ics" is used only when the subject is empty. A subject
-                                // that cannot be a file name makes Save throw, and the inner catch
-                                // then drops this appointment.
+                                    strMessage = Path.Combine(m_tempStoragePath, Path.GetFileName(RemoveInvalidCharsFromFileName(p_AppointmentObj.Subject)));
+                                // The subject, cleared of invalid characters and of any folder
+                                // part, is the temporary file name inside the temp storage
+                                // folder. No ".ics" extension is added, and "No Subject.ics" is
+                                // used only when the subject is empty.
                                 objAppointment.Save(strMessage, AppointmentSaveFormat.Ics);
                                 // The appointment goes through an ICS file and is loaded back, so
                                 // the request view is built from the loaded copy rather than from
@@ -199,8 +199,10 @@ namespace PSTWriter
                                
                                 objFolderOpen.AddMessage(objMapiMessage);
                             }
-                            catch (Exception)
+                            catch (Exception exp)
                             {
+                                m_objLogFile.LogError(CLASS_NAME, "saveAppoinmentToPST", exp);
+                                return false;
                             }
                             finally
                             {
@@ -223,9 +225,8 @@ namespace PSTWriter
             catch (Exception exp)
             {
                 m_objLogFile.LogError(CLASS_NAME, "saveAppoinmentToPST", exp);
-                // The method returns false only when an exception escapes the outer try. Failures
-                // inside the save block, in attachments or in recurrence helpers are caught
-                // earlier, and the method still returns true.
+                // The method also returns false when the save block fails. Failures in attachments
+                // or in recurrence helpers are caught earlier, and the method still returns true.
                 return false;
             }
             return true;
@@ -273,9 +274,9 @@ namespace PSTWriter
                 objYearlyRecurPattern.Interval = p_Yearly.Interval;
                 objYearlyRecurPattern.Occurs = p_Yearly.Occurrence;
 
-                // The day and month come from the recurrence start date. For example, 15 March
-                // gives (CalendarDay)15 and (CalendarMonth)3.
-                objYearlyRecurPattern.StartDay = (CalendarDay)p_AppointmentObj.RecurrenceObject.RecurrenceStartDate.Day;
+                // The weekday and month come from the recurrence start date. For example, Friday
+                // 15 March gives CalendarDay.Friday and (CalendarMonth)3.
+                objYearlyRecurPattern.StartDay = (CalendarDay)Enum.Parse(typeof(CalendarDay), p_AppointmentObj.RecurrenceObject.RecurrenceStartDate.DayOfWeek.ToString());
                 objYearlyRecurPattern.StartMonth = (CalendarMonth)p_AppointmentObj.RecurrenceObject.RecurrenceStartDate.Month;
                 objYearlyRecurPattern.StartOffset = p_Yearly.WeekDaysInNumber;
 
@@ -325,28 +326,27 @@ namespace PSTWriter
 
 
 
-                // The start day is cast directly from the day of the month. For example, a start
-                // on the 15th gives (CalendarDay)15.
-                objMonthlyRecPattern.StartDay = (CalendarDay)p_AppointmentObj.RecurrenceObject.RecurrenceStartDate.Day;
+                // The start day is the weekday of the recurrence start date.
+                objMonthlyRecPattern.StartDay = (CalendarDay)Enum.Parse(typeof(CalendarDay), p_AppointmentObj.RecurrenceObject.RecurrenceStartDate.DayOfWeek.ToString());
                 objMonthlyRecPattern.StartOffset = p_Monthly.Week;
 
-                // StartPosition is set only for the five weekday names listed. Any other value,
-                // including "Saturday", "Sunday" or null, leaves the pattern's default.
-                switch (p_Monthly.Week_Day)
+                // StartPosition comes from the week of the month, 1 to 5. Any other value leaves
+                // the pattern's default.
+                switch (p_Monthly.Week)
                 {
-                    case "Monday":
+                    case 1:
                         objMonthlyRecPattern.StartPosition = Aspose.Email.Calendar.Recurrences.DayPosition.First;
                         break;
-                    case "Tuesday":
+                    case 2:
                         objMonthlyRecPattern.StartPosition = Aspose.Email.Calendar.Recurrences.DayPosition.Second;
                         break;
-                    case "Wednesday":
+                    case 3:
                         objMonthlyRecPattern.StartPosition = Aspose.Email.Calendar.Recurrences.DayPosition.Third;
                         break;
-                    case "Thursday":
+                    case 4:
                         objMonthlyRecPattern.StartPosition = Aspose.Email.Calendar.Recurrences.DayPosition.Fourth;
                         break;
-                    case "Friday":
+                    case 5:
                         objMonthlyRecPattern.StartPosition = Aspose.Email.Calendar.Recurrences.DayPosition.Fifth;
                         break;
                     default:
@@ -405,7 +405,7 @@ namespace PSTWriter
                     }
                 }
                 objWeeklyRecPattern.StartDays = days;
-                objWeeklyRecPattern.WeekStart = (CalendarDay)p_AppointmentObj.RecurrenceObject.RecurrenceStartDate.Day;
+                objWeeklyRecPattern.WeekStart = (CalendarDay)Enum.Parse(typeof(CalendarDay), p_AppointmentObj.RecurrenceObject.RecurrenceStartDate.DayOfWeek.ToString());
                 p_objAppointment.Recurrence = objWeeklyRecPattern;
             }
             catch (System.Exception)
@@ -424,7 +424,7 @@ namespace PSTWriter
                 // of -1 becomes 4294967295.
                 f_objWeekly.Period = (UInt32)weekly.Interval;
                 f_objWeekly.OccurrenceCount = (UInt32)weekly.Occurrence;
-                f_objWeekly.WeekStartDay = (DayOfWeek)p_TaskObj.ObjectRecurrence.RecurrenceStartDate.Day;
+                f_objWeekly.WeekStartDay = p_TaskObj.ObjectRecurrence.RecurrenceStartDate.DayOfWeek;
             }
             catch (System.Exception)
             {
@@ -603,6 +603,8 @@ namespace PSTWriter
             {
                 if (pCalendrAttendees == null)
                     pCalendrAttendees = new MapiCalendarAttendees();
+                if (List_Attendees == null)
+                    List_Attendees = new System.Collections.Generic.List<string>();
                 strRecipients = new string[] { ";" };
                 strArrRecipient = p_Recipent.Split(strRecipients, StringSplitOptions.None);
                 iRecipientCount = strArrRecipient.Length;
@@ -623,7 +625,7 @@ namespace PSTWriter
                         }
                         if(List_Attendees != null)
                         {
-                            // An attendee is added only when a list is supplied. Each one is
+                            // Without a supplied list a new one is used. Each attendee is
                             // checked by exact text and by the CN/O-normalised form. Every
                             // accepted entry is appended to the list, so repeats later in this
                             // string or in later calls are skipped.

@@ -267,7 +267,7 @@ namespace PSTWriter
 						{
 							objMapiMessage.ElectronicAddresses.Email1.DisplayName = p_ContactItemObj.Email1DisplayName;
 							objMapiMessage.ElectronicAddresses.DefaultEmailAddress.DisplayName = p_ContactItemObj.Email1DisplayName;
-							objMapiMessage.ElectronicAddresses.DefaultEmailAddress.OriginalDisplayName = p_ContactItemObj.Email2DisplayName;
+							objMapiMessage.ElectronicAddresses.DefaultEmailAddress.OriginalDisplayName = p_ContactItemObj.Email1DisplayName;
 						}
 
 						if (!String.IsNullOrEmpty(p_ContactItemObj.Email2Address))
@@ -337,9 +337,9 @@ namespace PSTWriter
 							objMapiMessage.PersonalInfo.ReferredByName = p_ContactItemObj.ReferredBy;
 						if (!String.IsNullOrEmpty(p_ContactItemObj.Spouse))
 							objMapiMessage.PersonalInfo.SpouseName = p_ContactItemObj.Spouse;
-						if (!String.IsNullOrEmpty(p_ContactItemObj.Birthday.ToString()))
+						if (p_ContactItemObj.Birthday != DateTime.MinValue)
 							objMapiMessage.Events.Birthday = p_ContactItemObj.Birthday;
-						if (!String.IsNullOrEmpty(p_ContactItemObj.Anniversary.ToString()))
+						if (p_ContactItemObj.Anniversary != DateTime.MinValue)
 							objMapiMessage.Events.WeddingAnniversary = p_ContactItemObj.Anniversary;
 					}
 					catch (Exception ex)
@@ -418,7 +418,8 @@ namespace PSTWriter
 										// An embedded attachment with no bytes is written to disk,
 										// read back by name and content, and then its file is
 										// deleted. The name comes from the path returned by
-										// CreateEmbeddedAttachment.
+										// CreateEmbeddedAttachment. A failure is logged below and
+										// the file removed.
 										attachmentFilePath = CreateEmbeddedAttachment(attachmentFilePath, attachment);
 
 										string filename = Path.GetFileName(attachmentFilePath);
@@ -429,9 +430,11 @@ namespace PSTWriter
 									}
 
 								}
-								catch
+								catch (Exception ex)
 								{
-
+									m_objLogFile.LogError(CLASS_NAME, "saveContactItemToPST", ex);
+									if (File.Exists(attachmentFilePath))
+										File.Delete(attachmentFilePath);
 								}
 							}
 						}
@@ -477,6 +480,13 @@ namespace PSTWriter
 						}
 
 						FollowUpManager.SetOptions(objNewMapiMessage, objFollowUpOptions);
+						// A flagged contact is stored as the flagged copy, with the categories
+						// set above.
+						if (!string.IsNullOrEmpty(p_ContactItemObj.FlagRequest))
+						{
+							objNewMapiMessage.Categories = objMapiMessage.Categories;
+							objMapiMessage = (MapiContact)objNewMapiMessage.ToMapiMessageItem();
+						}
 					}
 					catch
 					{

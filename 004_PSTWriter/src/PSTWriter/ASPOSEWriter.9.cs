@@ -17,6 +17,19 @@ namespace PSTWriter
     internal partial class ASPOSEWriter : PSTWriter
     {
         /// <summary>
+        /// The end type of a task's recurrence from its range: NoEndDate wins over EndAfter, and
+        /// otherwise the recurrence ends by its end date.
+        /// </summary>
+        private static MapiCalendarRecurrenceEndType getTaskEndType(RecurrenceRange p_objRange)
+        {
+            if (p_objRange.NoEndDate)
+                return MapiCalendarRecurrenceEndType.NeverEnd;
+            if (p_objRange.EndAfter)
+                return MapiCalendarRecurrenceEndType.EndAfterNOccurrences;
+            return MapiCalendarRecurrenceEndType.EndAfterDate;
+        }
+
+        /// <summary>
         /// Function :- saveTaskItemToPST
         /// To save tasks item to pst file
         /// </summary>
@@ -45,7 +58,8 @@ namespace PSTWriter
                 m_objLogFile.LogError(CLASS_NAME, "AddTaskItem", "Error while getiing Task folder from pst file due to :- " + exp.Message, exp);
             }
             if (!String.IsNullOrEmpty(p_objTaskItem.Subject) && !String.IsNullOrEmpty(p_objTaskItem.Body))
-                objMapiTask = new MapiTask(p_objTaskItem.Subject, p_objTaskItem.Body, p_objTaskItem.StartDate, p_objTaskItem.DueDate);
+                // The dates are set below, only when they are given.
+                objMapiTask = new MapiTask(p_objTaskItem.Subject, p_objTaskItem.Body, DateTime.MinValue, DateTime.MinValue);
             else
                 objMapiTask = new MapiTask();
 
@@ -92,30 +106,29 @@ namespace PSTWriter
                         if (p_objTaskItem.IsRecurring)
                         {
                             MapiCalendarRecurrencePattern pattern = null;
-                            // The recurrence kind and EndType are both cast from RecurrenceType,
-                            // so a daily pattern gets end type 0, a weekly one 1 and a monthly one
-                            // 2. For type 3 and any other value, pattern stays null and the task
-                            // gets no recurrence pattern.
+                            // The recurrence kind is cast from RecurrenceType, and the end type
+                            // comes from the range of that kind. For type 3 and any other value,
+                            // pattern stays null and the task gets no recurrence pattern.
                             switch (p_objTaskItem.RecurrenceType)
                             {
                                 case 0:
                                     pattern = new MapiCalendarDailyRecurrencePattern();
                                     pattern.CalendarType = MapiCalendarRecurrenceCalendarType.Default;
-                                    pattern.EndType = (MapiCalendarRecurrenceEndType)p_objTaskItem.RecurrenceType;
+                                    pattern.EndType = getTaskEndType(p_objTaskItem.ObjectRecurrence.DailyRecurrence);
                                     pattern.PatternType = MapiCalendarRecurrencePatternType.Day;
                                     break;
 
                                 case 2:
                                     pattern = new MapiCalendarMonthlyRecurrencePattern();
                                     pattern.CalendarType = MapiCalendarRecurrenceCalendarType.Default;
-                                    pattern.EndType = (MapiCalendarRecurrenceEndType)p_objTaskItem.RecurrenceType;
+                                    pattern.EndType = getTaskEndType(p_objTaskItem.ObjectRecurrence.MonthlyRecurrence);
                                     pattern.PatternType = MapiCalendarRecurrencePatternType.Month;
                                     break;
 
                                 case 1:
                                     MapiCalendarWeeklyRecurrencePattern weekRecurrence = new MapiCalendarWeeklyRecurrencePattern();
                                     weekRecurrence.CalendarType = MapiCalendarRecurrenceCalendarType.Default;
-                                    weekRecurrence.EndType = (MapiCalendarRecurrenceEndType)p_objTaskItem.RecurrenceType;
+                                    weekRecurrence.EndType = getTaskEndType(p_objTaskItem.ObjectRecurrence.WeeklyRecurrence);
                                     weekRecurrence.PatternType = MapiCalendarRecurrencePatternType.Week;
                                     AssignWeeklyRec_task(p_objTaskItem, ref weekRecurrence);
                                     pattern = weekRecurrence;
@@ -191,11 +204,10 @@ namespace PSTWriter
                         // A start date equal to the 4500-01-01 placeholder, MinValue or MaxValue
                         // counts as unset. The start is then placed one day before the due date,
                         // for example a due date of 10 March at 09:00 gives a start of 9 March at
-                        // 09:00. If the due date is also unset, Subtract throws and the empty
-                        // catch leaves the start as it is.
+                        // 09:00. If the due date is also unset, the start is left as it is.
                         if (p_objTaskItem.StartDate != DateTime.Parse("1/1/4500  12:00:00 AM") && p_objTaskItem.StartDate != DateTime.MinValue && p_objTaskItem.StartDate != DateTime.MaxValue)
                             objMapiTask.StartDate = p_objTaskItem.StartDate;
-                        else
+                        else if (p_objTaskItem.DueDate != DateTime.Parse("1/1/4500  12:00:00 AM") && p_objTaskItem.DueDate != DateTime.MaxValue && p_objTaskItem.DueDate != DateTime.MinValue)
                         {
                             //#7940
                             TimeSpan subtractTS = new TimeSpan(24, 0, 0);
@@ -264,15 +276,20 @@ namespace PSTWriter
                                 {
                                     // Embedded messages have no byte array. They are written to a
                                     // temporary file, read back as bytes, and the file is deleted.
-                                    // If any step throws, the attachment is skipped and the
-                                    // temporary file may stay behind.
+                                    // If any step throws, the attachment is logged and skipped and
+                                    // its temporary file is deleted.
                                     l_szMsgFilePath = CreateEmbeddedAttachment(l_szMsgFilePath, attach);
                                     string attachFileName = Path.GetFileName(l_szMsgFilePath);
                                     objMapiTask.Attachments.Add(attachFileName, File.ReadAllBytes(l_szMsgFilePath));
                                     File.Delete(l_szMsgFilePath);
                                 }
                             }
-                            catch { }
+                            catch (Exception ex)
+                            {
+                                m_objLogFile.LogError(CLASS_NAME, "AddTaskItem", ex);
+                                if (File.Exists(l_szMsgFilePath))
+                                    File.Delete(l_szMsgFilePath);
+                            }
                         }
                     }
                 }
@@ -299,11 +316,14 @@ namespace PSTWriter
 
                 try
                 {
-                    // These two assignments override the History and Ownership values copied from
-                    // the source item earlier, so every stored task is written as an assigner's
-                    // copy.
-                    objMapiTask.History = MapiTaskHistory.Assigned;
-                    objMapiTask.Users.Ownership = MapiTaskOwnership.AssignersCopy;
+                    // A task assigned to someone is written as the assigner's copy of an
+                    // assigned task; any other task keeps the History and Ownership copied from
+                    // the source item earlier.
+                    if (!String.IsNullOrEmpty(p_objTaskItem.To))
+                    {
+                        objMapiTask.History = MapiTaskHistory.Assigned;
+                        objMapiTask.Users.Ownership = MapiTaskOwnership.AssignersCopy;
+                    }
 
                     try
                     {
@@ -529,7 +549,12 @@ namespace PSTWriter
                                     File.Delete(l_szMsgFilePath);
                                 }
                             }
-                            catch { }
+                            catch (Exception ex)
+                            {
+                                m_objLogFile.LogError(CLASS_NAME, "CreateJournals", ex);
+                                if (File.Exists(l_szMsgFilePath))
+                                    File.Delete(l_szMsgFilePath);
+                            }
                         }
                     }
                 }
@@ -658,10 +683,9 @@ namespace PSTWriter
 
                     if (!string.IsNullOrEmpty(l_szNewFolderPath))
                     {
-                        // TrimStart treats the constant as a set of characters, not as a prefix.
-                        // Any leading character found in that constant is removed, even when the
-                        // whole constant is not present at the start.
-                        l_szNewFolderPath = l_szNewFolderPath.TrimStart(_STRING_TOP_OF_PEROSNAL_FOLDER.ToCharArray());
+                        // The top folder's name is removed only when the path starts with it.
+                        if (l_szNewFolderPath.StartsWith(_STRING_TOP_OF_PEROSNAL_FOLDER))
+                            l_szNewFolderPath = l_szNewFolderPath.Substring(_STRING_TOP_OF_PEROSNAL_FOLDER.Length);
                         l_szNewFolderPath = l_szNewFolderPath.TrimStart('\\');
                         l_szNewFolderPath += @"\";
                     }
@@ -743,8 +767,7 @@ namespace PSTWriter
                 String idTwo;
 
                 // The file name carries a timestamp down to the second. The second block below
-                // builds its name the same way, so two runs within the same second produce the
-                // same path.
+                // builds its name the same way with "_2" added, so the two files do not clash.
                 using (PersonalStorage pstFile = PersonalStorage.Create(@"C:\Users\sampleuser\Desktop\EMAIL_11111" + @"\contact_" + DateTime.Now.Year.ToString() + "_" + DateTime.Now.Month.ToString() + "_" + DateTime.Now.Day.ToString() + "_" + DateTime.Now.Hour.ToString() + "_" + DateTime.Now.Minute.ToString() + "_" + DateTime.Now.Second.ToString() + ".pst", FileFormatVersion.Unicode))
                 {
                     FolderInfo fldrInfo = pstFile.CreatePredefinedFolder("Contacts", StandardIpmFolder.Contacts);
@@ -775,7 +798,7 @@ namespace PSTWriter
                     fldrInfo.AddMapiMessageItem(mdl);
                 }
 
-                using (PersonalStorage pstFile = PersonalStorage.Create(@"C:\Users\sampleuser\Desktop\EMAIL_11111" + @"\contact_" + DateTime.Now.Year.ToString() + "_" + DateTime.Now.Month.ToString() + "_" + DateTime.Now.Day.ToString() + "_" + DateTime.Now.Hour.ToString() + "_" + DateTime.Now.Minute.ToString() + "_" + DateTime.Now.Second.ToString() + ".pst", FileFormatVersion.Unicode))
+                using (PersonalStorage pstFile = PersonalStorage.Create(@"C:\Users\sampleuser\Desktop\EMAIL_11111" + @"\contact_" + DateTime.Now.Year.ToString() + "_" + DateTime.Now.Month.ToString() + "_" + DateTime.Now.Day.ToString() + "_" + DateTime.Now.Hour.ToString() + "_" + DateTime.Now.Minute.ToString() + "_" + DateTime.Now.Second.ToString() + "_2.pst", FileFormatVersion.Unicode))
                 {
                     FolderInfo fldrInfo = pstFile.CreatePredefinedFolder("Contacts", StandardIpmFolder.Contacts);
                     MapiDistributionListMemberCollection distributionListMembers = new MapiDistributionListMemberCollection();

@@ -134,10 +134,10 @@ namespace PSTWriter
                     {
                         try
                         {
-                            // Gets the base name. It cuts at the last '_' so that an already
-                            // numbered file such as "Case_3.pst" yields "Case". Otherwise it cuts
-                            // at the extension.
-                            if (p_filePath.Contains("_"))
+                            // Gets the base name. It cuts at the last '_' of the file name so that
+                            // an already numbered file such as "Case_3.pst" yields "Case".
+                            // Otherwise it cuts at the extension.
+                            if (Path.GetFileName(p_filePath).Contains("_"))
                                 tempFileName = p_filePath.Substring(0, p_filePath.LastIndexOf('_'));
                             else if (p_filePath.Contains("."))
                                 tempFileName = p_filePath.Substring(0, p_filePath.LastIndexOf('.'));
@@ -516,8 +516,16 @@ namespace PSTWriter
 
                 if (Directory.Exists(attachmentdirectoryPath))
                 {
-                    Directory.Delete(attachmentdirectoryPath, true);
-
+                    // A folder that cannot be deleted is logged, and the storages are still
+                    // released below.
+                    try
+                    {
+                        Directory.Delete(attachmentdirectoryPath, true);
+                    }
+                    catch (Exception ex)
+                    {
+                        m_objLogFile.LogError(CLASS_NAME, METHOD_NAME, ex);
+                    }
                 }
 
                 // The storages are disposed before the CSV is written. The CSV reads only the file
@@ -661,8 +669,10 @@ namespace PSTWriter
                 {
                     try
                     {
-                        // The new storage and file name replace those in objectData. If the new
-                        // file cannot be created, the file name becomes empty.
+                        // The new storage and file name replace those in objectData, once the
+                        // full storage is released. If the new file cannot be created, the file
+                        // name becomes empty.
+                        objectData._object_Personalstorage.Dispose();
                         newPSTFileName = splitNewPST(objectData.string_filename, out objectData._object_Personalstorage);
                         objectData.string_filename = newPSTFileName;
 
@@ -707,8 +717,10 @@ namespace PSTWriter
                     try
                     {
                         // Only the file name is carried forward here. The storage opened for the
-                        // new file is not kept by this method.
+                        // new file is not kept by this method, so it is released at once.
                         m_pstFileName = splitNewPST(m_pstFileName, out pObject_PersonalStorge);
+                        if (pObject_PersonalStorge != null)
+                            pObject_PersonalStorge.Dispose();
                     }
                     catch (Exception ex)
                     {

@@ -169,12 +169,12 @@ namespace QxHf70nk0lkocoamLs
             string[] pathSource = p_strSourcePath.Split(new char[1] { '\\' });
 
             int lastNodeIndex = pathSource.Length - 1;
-            foreach (string pathElement in pathSource)
+            for (int nodeIndex = 0; nodeIndex <= lastNodeIndex; nodeIndex++)
             {
-                // The last element is found by comparing its text, not its position. Any earlier
-                // segment with the same text as the last one is therefore appended without a
-                // trailing backslash.
-                if (pathElement == pathSource[lastNodeIndex])
+                string pathElement = pathSource[nodeIndex];
+                // The last element is found by its position. When it is the .pst segment itself,
+                // it is renamed below like any other .pst segment.
+                if (nodeIndex == lastNodeIndex && (pathElement.Length == 0 || !pathElement.Equals(pstFileNameWithoutExtension)))
                 {
                     // The last segment gets no trailing backslash. For example, source
                     // "C:\a\old.pst\Inbox" with file path "new" gives "C:\a\new.pst\Inbox" and a
@@ -187,7 +187,7 @@ namespace QxHf70nk0lkocoamLs
                     // only empty segments, such as those made by a doubled backslash.
                     if (pathElement.Equals(pstFileNameWithoutExtension))
                     {
-                        p_strDestinationFilePath = p_strDestinationFilePath + p_strFilePath + ".pst" + "\\";
+                        p_strDestinationFilePath = p_strDestinationFilePath + p_strFilePath + ".pst" + (nodeIndex < lastNodeIndex ? "\\" : string.Empty);
                         // The partial path ends at the renamed .pst segment, without its trailing
                         // backslash. It stays empty when no segment matched.
                         p_strPartialPathUntilPSTExt = p_strDestinationFilePath.TrimEnd('\\');
@@ -309,14 +309,14 @@ namespace QxHf70nk0lkocoamLs
                         }
                         else
                         {
-                            if (p_Mail.To.Contains("@") || p_Mail.To.Contains("CN="))
+                            if (p_Mail.To.Contains("@") && !p_Mail.To.Contains("CN="))
                                 p_Objmailmessage.To.Add(new MailAddress(p_Mail.To));
                             else
                                 p_Objmailmessage.To.Add(new MailAddress(p_Mail.To, true));
                         }
                         strMail = null;
                     }
-                    else if (!string.IsNullOrEmpty(p_Mail.ReplyTo))
+                    if (!string.IsNullOrEmpty(p_Mail.ReplyTo))
                     {
                         if (p_Mail.ReplyTo.Contains(";") || p_Mail.ReplyTo.Contains(","))
                         {
@@ -340,9 +340,9 @@ namespace QxHf70nk0lkocoamLs
                                     if (!string.IsNullOrEmpty(strToadd))
                                     {
                                         string x = strToadd.Replace(" ", string.Empty);
-                                        if (!string.IsNullOrEmpty(x))
+                                        if (!string.IsNullOrEmpty(x) && x != ">" && x != "<")
                                         {
-                                            if (!strToadd.Contains("@") && (x != ">" || x != "<"))
+                                            if (!strToadd.Contains("@"))
                                             {
                                                 p_Objmailmessage.ReplyToList.Add(new MailAddress(strToadd, true));
                                             }
@@ -558,7 +558,7 @@ namespace QxHf70nk0lkocoamLs
                                     
                                     if (attachment.FileName.Equals(resource.ContentType.Name))
                                     {
-                                        p_Objmailmessage.LinkedResources[j].ContentId = resource.ContentId;
+                                        p_Objmailmessage.LinkedResources[j].ContentId = attachment.ContentID;
                                         break;
                                     }
                                 }
