@@ -13,6 +13,11 @@ namespace Tests
             var format = new SetSMTPFormat("firstname.lastname@domainname", "domain", true);
             Assert.Equal("Ann.Lee@domain", format.checkLDAPAddress("CN=Ann Lee/O=Org@Org"));
             Assert.Equal("Ann.Lee@domain;Bob.Roe@domain", format.checkLDAPAddress("CN=Ann Lee/O=Org@Org;CN=Bob Roe/O=Org@Org"));
+            // an unresolved entry stays in its place in the list
+            Assert.Equal("zed@example.com;Ann.Lee@domain", format.checkLDAPAddress("zed@example.com;CN=Ann Lee/O=Org@Org"));
+            Assert.Equal("Ann.Lee@domain;zed@example.com", format.checkLDAPAddress("CN=Ann Lee/O=Org@Org;zed@example.com"));
+            // a blank after the separator
+            Assert.Equal("Ann.Lee@domain;Bob.Roe@domain", format.checkLDAPAddress("Ann Lee/Org@Org; Bob Roe/Org@Org"));
         }
 
         [Fact]

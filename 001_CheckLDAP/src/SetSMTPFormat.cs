@@ -206,16 +206,17 @@ namespace CheckLDAP
                                     }
                                     else
                                     {
-                                        // An empty CN adds the whole trimmed input with no ';'
-                                        // separator, even when earlier entries have already been
-                                        // appended.
-                                        smptAddress = smptAddress + f_EmailAddress;
+                                        // An empty CN keeps the entry as given.
+                                        smptAddress = smptAddress + emailStr.Trim() + ";";
                                     }
                                 }
+                                else
+                                    smptAddress = smptAddress + emailStr.Trim() + ";";
                             }
                             else
                             {
                                 string strAddress = null;
+                                int iLength = smptAddress.Length;
                                 if (m_strSMTPForamt != null || m_strSMTPDomainName != null)
                                 {
                                     if (emailStr.Contains("/"))
@@ -257,11 +258,9 @@ namespace CheckLDAP
                                 {
                                     smptAddress = smptAddress + getSMTPAddress(emailStr) + ";";
                                 }
-                                // Falls back to the whole trimmed input only while nothing has
-                                // been collected yet. A later unresolved entry adds nothing, so
-                                // its part is silently dropped.
-                                if (string.IsNullOrEmpty(smptAddress))
-                                    smptAddress += f_EmailAddress;
+                                // An entry that resolved to nothing is kept as given.
+                                if (smptAddress.Length == iLength)
+                                    smptAddress += emailStr.Trim() + ";";
                             }
                         }
                         catch (Exception err)
@@ -296,8 +295,10 @@ namespace CheckLDAP
             string[] array_EmailAddress;
             try
             {
-                // Split() with no arguments splits on whitespace. A single token containing '_' is
+                // Split() with no arguments splits on whitespace, after the surrounding blanks (as
+                // after a "; " separator) are trimmed. A single token containing '_' is
                 // split on '_' instead, so "Ann_Lee" gives first "Ann" and last "Lee".
+                p_emailAddress = p_emailAddress.Trim();
                 array_EmailAddress = p_emailAddress.Split();
                 if (array_EmailAddress.Length <= 1 && p_emailAddress.Contains("_"))
                     array_EmailAddress = p_emailAddress.Split('_');
