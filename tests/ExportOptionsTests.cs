@@ -6,6 +6,7 @@ using System.Reflection;
 using System.Windows.Forms;
 using Aspose.Email.Mapi;
 using Aspose.Email.Storage.Pst;
+using SysFramework.Tools;
 using Xunit;
 using ZenroTra.Model;
 using ZenroTra.Presenter;
@@ -126,14 +127,22 @@ namespace Tests
             Assert.Equal("Work", view.objMapFoldDictionary["Projects"]);
             Assert.Equal(new[] { "Inbox" }, view.m_IncludeFoldList);
 
-            // reopened it shows them; applied with SMTP off, the pattern and the domain are blanked
+            // reopened it shows them; applied with SMTP off, the pattern and the domain are blanked;
+            // a CSV file that cannot be read is shown and the other settings are still applied
             string seeded = null;
+            List<string> alerts = new List<string>();
+            SysUtil.AlertHook = (title, message) => alerts.Add(message);
             Answer<AdvanceSettings>(presenter.AdvSettings, d =>
             {
                 seeded = d.cmbBoxSMTPFormat.SelectedItem + " " + d.txtBoxDomainName.Text + " " + d.dtGridViewFoldMapping.Rows[0].Cells[1].Value + " " + d.dtGridVwIncdFold.Rows[0].Cells[0].Value;
                 d.chkBoxSetSMTP.Checked = false;
+                d.txtBoxCSVFilePath.Text = Path.Combine(Path.GetTempPath(), "missing-names.csv");
+                d.dtGridVwIncdFold.Rows.Add("Archive");
                 d.btnOK.PerformClick();
             });
+            SysUtil.AlertHook = null;
+            Assert.Contains("missing-names.csv", alerts.Single());
+            Assert.Equal(new[] { "Inbox", "Archive" }, view.m_IncludeFoldList);
             Assert.Equal("FI.lastname@domainname corp.example Work Inbox", seeded);
             Assert.False(view.m_ISSetSMTP);
             Assert.Equal("", view.m_StrSMTPFormat + view.m_StrDomainName);
@@ -164,6 +173,7 @@ namespace Tests
             {
                 "Notes name,Address,First name,Last name",
                 "CN=Bob Roe/O=Org@Org,bob@corp.example,Bob,Roe",
+                "CN=Cy Doe/O=Org,cy@corp.example",
                 "CN=Ann Lee/O=Org",
                 "CN=Ann Lee/O=Sales",
                 "CN=Ann Lee/O=Org2,ann@corp.example,Ann,Lee",
@@ -174,14 +184,23 @@ namespace Tests
             Answer<AdvanceSettings>(() => Click(view.chkAdvSettings), d => { d.txtBoxCSVFilePath.Text = csv; d.btnOK.PerformClick(); });
 
             Assert.True(view.m_ISAddCSV && view.chkAdvSettings.Checked);
-            Assert.Equal(new[] { "CN=Bob Roe/O=Org@Org bob@corp.example Bob Roe", "CN=Ann Lee/O=Org ann@corp.example Ann Lee", "CN=Ann Lee/O=Sales ann@corp.example Ann Lee", "CN=Ann Lee/O=Org2 ann@corp.example Ann Lee" },
+            Assert.Equal(new[] { "CN=Bob Roe/O=Org@Org bob@corp.example Bob Roe", "CN=Cy Doe/O=Org cy@corp.example  ", "CN=Ann Lee/O=Org ann@corp.example Ann Lee", "CN=Ann Lee/O=Sales ann@corp.example Ann Lee", "CN=Ann Lee/O=Org2 ann@corp.example Ann Lee" },
                 UserMappingInfo.CSVDictionary.Select(u => u.Key + " " + u.Value.UserEmailID + " " + u.Value.FirstName + " " + u.Value.LastName));
             // the screen's own map also gets the name without its "@" part
             Assert.Equal("bob@corp.example", view.CSVDictionary["CN=Bob Roe/O=Org"]);
 
-            Export(Nsf(m_dir, "Inbox/notes.eml", "From: CN=Ann Lee/O=Org@Org\nTo: CN=Bob Roe/O=Org@Org, Zed <zed@example.com>\nSubject: Notes mail\nDate: Fri, 05 Apr 2024 10:00:00 +0000\n\nHi\n"), view.GetFilterOptions());
+            // a cleared path drops both maps; the file applied again is read anew
+            ExportToPSTPresenter presenter = new ExportToPSTPresenter(view);
+            Answer<AdvanceSettings>(presenter.AdvSettings, d => { d.txtBoxCSVFilePath.Text = ""; d.btnOK.PerformClick(); });
+            Assert.False(view.m_ISAddCSV);
+            Assert.Empty(UserMappingInfo.CSVDictionary);
+            Answer<AdvanceSettings>(presenter.AdvSettings, d => { d.txtBoxCSVFilePath.Text = csv; d.btnOK.PerformClick(); });
+            Assert.Equal("bob@corp.example", view.CSVDictionary["CN=Bob Roe/O=Org"]);
+            Assert.Equal(5, UserMappingInfo.CSVDictionary.Count);
+
+            Export(Nsf(m_dir, "Inbox/notes.eml", "From: CN=Ann Lee/O=Org@Org\nTo: CN=Bob Roe/O=Org@Org, CN=Cy Doe/O=Org@Org, Zed <zed@example.com>\nSubject: Notes mail\nDate: Fri, 05 Apr 2024 10:00:00 +0000\n\nHi\n"), view.GetFilterOptions());
             UserMappingInfo.CSVDictionary.Clear();
-            Assert.Equal("ann@corp.example > bob@corp.example, zed@example.com", Mails(Path.Combine(m_dir, "sample", "sample.pst"), "Inbox")["Notes mail"]);
+            Assert.Equal("ann@corp.example > bob@corp.example, cy@corp.example, zed@example.com", Mails(Path.Combine(m_dir, "sample", "sample.pst"), "Inbox")["Notes mail"]);
         }
 
         [Fact]

@@ -1,5 +1,6 @@
 using ZenroTra.Model;
 using ZenroTra.View;
+using SysFramework.Tools;
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -74,7 +75,7 @@ namespace ZenroTra.Presenter
                     {
                         m_objExportToPST.m_ISSetSMTP = objAdvSetting.chkBoxSetSMTP.Checked;
                         // SelectedItem must be non-null when the box is ticked. A null throws here
-                        // and is swallowed by the outer catch, leaving the settings partly copied.
+                        // and the outer catch shows the error, leaving the settings partly copied.
                         m_objExportToPST.m_StrSMTPFormat = objAdvSetting.cmbBoxSMTPFormat.SelectedItem.ToString();
                         m_objExportToPST.m_StrDomainName = objAdvSetting.txtBoxDomainName.Text;
                     }
@@ -86,8 +87,9 @@ namespace ZenroTra.Presenter
                     }
 
                     // A non-empty path both sets the CSV flag and parses the file now, so the map
-                    // is ready before export. An empty path drops the map so no earlier entries
-                    // survive.
+                    // is ready before export; a file that cannot be read is shown and the other
+                    // settings are still copied. An empty path drops both maps so no earlier
+                    // entries survive.
                     if (string.IsNullOrEmpty(objAdvSetting.txtBoxCSVFilePath.Text) == false)
                     {
                         m_objExportToPST.m_StrCSVFilePath = objAdvSetting.txtBoxCSVFilePath.Text;
@@ -95,13 +97,22 @@ namespace ZenroTra.Presenter
                         // ReadCSVFile adds to the existing dictionaries without clearing them.
                         // Applying the same file again counts its names as duplicates rather than
                         // re-adding them.
-                        ReadCSVFile(m_objExportToPST.m_StrCSVFilePath);
+                        try
+                        {
+                            ReadCSVFile(m_objExportToPST.m_StrCSVFilePath);
+                        }
+                        catch (Exception ex)
+                        {
+                            m_objLogFile.Error(CLASS_NAME + "->AdvSettings(): ", ex);
+                            SysUtil.ShowAlert(MessageClass.strAppName, ex.Message);
+                        }
                     }
                     else
                     {
                         m_objExportToPST.m_ISAddCSV = false;
                         m_objExportToPST.m_StrCSVFilePath = null;
                         m_objExportToPST.CSVDictionary.Clear();
+                        UserMappingInfo.CSVDictionary.Clear();
                     }
 
 
@@ -154,8 +165,10 @@ namespace ZenroTra.Presenter
                     m_objExportToPST.chkAdvSettings.Checked = false;
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                m_objLogFile.Error(CLASS_NAME + "->AdvSettings(): ", ex);
+                SysUtil.ShowAlert(MessageClass.strAppName, ex.Message);
             }
         }
 
@@ -232,9 +245,7 @@ namespace ZenroTra.Presenter
                                         listPersonCN.Add(strSplitLine_1[0]);
 
                                     // Every gathered name is mapped to the same address, column 1
-                                    // of the closing line. Columns 2 and 3 must exist: a line with
-                                    // only two columns throws. The catch then skips the rest of
-                                    // that block's names.
+                                    // of the closing line. Missing name columns are left null.
                                     foreach (var item in listPersonCN)
                                     {
                                         // The check is made against UserMappingInfo's map, while
@@ -246,8 +257,8 @@ namespace ZenroTra.Presenter
                                             m_objExportToPST.CSVDictionary.Add(item, strSplitLine_1[1]);
 
                                             objUserData.UserEmailID = strSplitLine_1[1];
-                                            objUserData.FirstName = strSplitLine_1[2];
-                                            objUserData.LastName = strSplitLine_1[3];
+                                            objUserData.FirstName = strSplitLine_1.ElementAtOrDefault(2);
+                                            objUserData.LastName = strSplitLine_1.ElementAtOrDefault(3);
 
                                             UserMappingInfo.CSVDictionary.Add(item, objUserData);
 
@@ -280,8 +291,8 @@ namespace ZenroTra.Presenter
                                                 m_objExportToPST.CSVDictionary.Add(strSplitLine[0], strSplitLine_1[1]);
                                                 
                                                 objUserData.UserEmailID = strSplitLine_1[1];
-                                                objUserData.FirstName = strSplitLine_1[2];
-                                                objUserData.LastName = strSplitLine_1[3];
+                                                objUserData.FirstName = strSplitLine_1.ElementAtOrDefault(2);
+                                                objUserData.LastName = strSplitLine_1.ElementAtOrDefault(3);
                                                 
                                                 UserMappingInfo.CSVDictionary.Add(strSplitLine[0], objUserData);
 
@@ -322,7 +333,7 @@ namespace ZenroTra.Presenter
                             }                            
                         }
                     }
-                    else if (string.IsNullOrEmpty(strSplitLine[0]) == false && string.IsNullOrEmpty(strSplitLine[1]) == false && UserMappingInfo.CSVDictionary.ContainsKey(strSplitLine[0]) == false)
+                    else if (strSplitLine.Length > 1 && string.IsNullOrEmpty(strSplitLine[0]) == false && string.IsNullOrEmpty(strSplitLine[1]) == false && UserMappingInfo.CSVDictionary.ContainsKey(strSplitLine[0]) == false)
                     {
                         // The key is tested once before trimming quotes and once after, because a
                         // quoted and an unquoted form differ.
@@ -335,8 +346,8 @@ namespace ZenroTra.Presenter
                                 m_objExportToPST.CSVDictionary.Add(strSplitLine[0], strSplitLine[1]);
 
                                 objUserData.UserEmailID =strSplitLine[1];
-                                objUserData.FirstName =strSplitLine[2];
-                                objUserData.LastName = strSplitLine[3];
+                                objUserData.FirstName =strSplitLine.ElementAtOrDefault(2);
+                                objUserData.LastName = strSplitLine.ElementAtOrDefault(3);
 
                                 UserMappingInfo.CSVDictionary.Add(strSplitLine[0], objUserData);
 
@@ -393,6 +404,7 @@ namespace ZenroTra.Presenter
                 // stay.
                 MessageClass.m_objLogFile.Error(CLASS_NAME + "->ReadCSVFile :" + ex.Message);
             }
+            objReader.Close();
         }
 
         /// <summary>
